@@ -108,7 +108,7 @@ public class Cont : MonoBehaviour {
     private int deadReason;
     private WWW www;
     private string[] syncLog;
-    private string server = "http://lifesim-sync.example/simulator/sync/";
+    public string server = "http://lifesim-sync.example/simulator/sync/";
     private bool csync;
     private byte[] key = System.Text.Encoding.UTF8.GetBytes("KEY_HERE");
     private byte[] iv = System.Text.Encoding.UTF8.GetBytes("IV__HERE");

@@ -9,7 +9,7 @@ public class Loading : MonoBehaviour {
 	public string[] saves;
 	private AsyncOperation async;
 	private string[] syncLog;
-	private string server = "http://sync-host.example/simulator/sync/";
+	public string server = "http://sync-host.example/simulator/sync/";
 
 	public virtual IEnumerator Start () {
 		StartCoroutine(TextLoading ());

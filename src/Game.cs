@@ -1,0 +1,249 @@
+using UnityEngine;
+using System;
+
+// The start: builds the objects of the two scenes, as Unity's scene files would, and runs the text host.
+public static class Game {
+	public static void Main (string[] args) {
+		Scenes ();
+		Host.Run (args, Console.In);
+	}
+
+	public static void Scenes () {
+		Host.AddScene ("Loading", LoadingScene);
+		Host.AddScene ("Main", MainScene);
+	}
+
+	static string Server (string v) => Environment.GetEnvironmentVariable ("SYNC_SERVER") ?? v;
+
+	static void LoadingScene () {
+		new GameObject ("Localization").AddComponent<Localization> ();
+		var l = new GameObject ("Loading").AddComponent<Loading> ();
+		l.lText = l.gameObject.AddComponent<TextMesh> ();
+		l.lText.text = "Loading";
+		l.saves = new[] { "pl", "date", "assembly-info" };
+		l.server = Server (l.server);
+	}
+
+	static GameObject Obj (string name, Transform parent = null, bool active = true) {
+		var g = new GameObject (name);
+		if (parent != null)
+			g.transform.SetParent (parent);
+		g.SetActive (active);
+		return g;
+	}
+
+	static T Add<T> (string name, Transform parent = null) where T : Component => Obj (name, parent).AddComponent<T> ();
+
+	static T[] Make<T> (int n, Func<int, T> f) {
+		var r = new T[n];
+		for (int i = 0; i < n; i++)
+			r [i] = f (i);
+		return r;
+	}
+
+	static Texture Tex (string n) => new Texture { name = n };
+
+	static Sprite Spr (string n) => new Sprite { name = n };
+
+	static T A<T> (int nameNum, string message, int messageNum = 0, GameObject controller = null) where T : Action, new() =>
+		new T { nameNum = nameNum, message = message, messageNum = messageNum, controller = controller };
+
+	static Action A (int nameNum, string message, int messageNum = 0, GameObject controller = null) => A<Action> (nameNum, message, messageNum, controller);
+
+	static MainActions M (int nameNum, string message, int messageNum = 0, GameObject controller = null, params Action[] actions) {
+		var r = A<MainActions> (nameNum, message, messageNum, controller);
+		r.actions = actions;
+		return r;
+	}
+
+	static SubmenuAction S (int nameNum, string message, int messageNum = 0, params Action[] submenu) {
+		var r = A<SubmenuAction> (nameNum, message, messageNum);
+		r.submenu = submenu;
+		r.nextSelect = submenu.Length > 0 ? 1 : 0;
+		return r;
+	}
+
+	static ChildEvent C (int nameNum, string message, int messageNum = 0, int money = 0, int mood = 0) =>
+		new ChildEvent { nameNum = nameNum, message = message, messageNum = messageNum, money = money, minusMoodPercent = mood };
+
+	static T E<T> (int nameNum, int textNum, params ChildEvent[] answer) where T : MainEvent, new() =>
+		new T { nameNum = nameNum, textNum = textNum, answer = answer };
+
+	static MainEvent E (int nameNum, int textNum, params ChildEvent[] answer) => E<MainEvent> (nameNum, textNum, answer);
+
+	static MainEventWithConditions W (int nameNum, int textNum, int minMoney, float minAllTime, int condition, bool door, params ChildEvent[] answer) {
+		var r = E<MainEventWithConditions> (nameNum, textNum, answer);
+		r.minMoney = minMoney;
+		r.minAllTime = minAllTime;
+		r.additionCondition = condition;
+		r.door = door;
+		return r;
+	}
+
+	static ShopItem I (int nameNum, int price, string tex = null) => new ShopItem { nameNum = nameNum, price = price, tex = Tex (tex) };
+
+	static ChildEvent Ok => C (3, "ResetText");
+
+	static void MainScene () {
+		var cont = Add<Cont> ("Cont");
+		var go = cont.gameObject;
+		var ev = go.AddComponent<EventsCont> ();
+		cont.a = go.AddComponent<AudioSource> ();
+		cont.server = Server (cont.server);
+		Add<TimeCont> ("Time");
+		var pu = Add<Purchaser> ("Purchaser");
+		var ids = new[] { "nootropics3", "nootropics10", "money15000", "money50000", "revive", "cat", "revive.infinite", "money2000", "money5000" };
+		var donate = new[] { 2, 3, 4, 5, 7, 6, 8, 10, 11 };
+		pu.products = Make (9, i => new Product { name = "com.lifesim." + ids [i], donateNum = donate [i], kept = i == 5 || i == 6 });
+
+		var room = Obj ("Room").transform;
+		cont.door = Add<Door> ("Door", room);
+		cont.door.transform.localPosition = new Vector3 (3, 0, 0);
+		cont.windowRenderer = Add<MeshRenderer> ("Window", room);
+		cont.windowRenderer.gameObject.AddComponent<Window> ();
+		cont.cloud = Add<MeshRenderer> ("Clouds", room);
+		cont.lTurn = Add<lampTurn> ("Lamp", room);
+		cont.lTurn.l = cont.lTurn.gameObject.AddComponent<Light> ();
+		cont.times = Make (2, i => new Times {
+			hours = new Vector2 (7, 19), lights = new[] { Add<Light> (i == 0 ? "Sun" : "Moon", room) }, objs = new GameObject[0],
+			dirLight = i == 0 ? Color.white : Color.gray, guiColor = Color.white, winMaterial = new Material { name = i == 0 ? "day" : "night" } });
+		cont.cTime = -1;
+		cont.highLevelGraphics = new[] { Obj ("Shadows", room) };
+		cont.otherLevelGraphics = new[] { Obj ("SimpleShadows", room) };
+
+		var cam = Add<Camera> ("Camera");
+		cam.transform.position = new Vector3 (0, 1, -10);
+		cam.gameObject.AddComponent<CameraCont> ();
+		cont.nightVision = cam.gameObject.AddComponent<NightVision> ();
+		cont.nightVisionLight = Add<Light> ("NightVisionLight", cam.transform);
+
+		var p = cont.player = Add<Player> ("Player");
+		p.states = Make (3, i => new State { nameNum = 14 + i, tex = Tex (new[] { "satiety", "energy", "mood" } [i]) });
+		p.rates = new[] { new Vector3 (1, 1, 1), new Vector3 (1.5f, 1.5f, 2), new Vector3 (1, 1, -4), new Vector3 (0.5f, -4, 0.5f) };
+		p.activities = new[] { null, new Action { nameNum = 146, aboutNum = 151 }, new Action { nameNum = 147, aboutNum = 152 }, new Action { nameNum = 153, aboutNum = 154 } };
+		p.eatPercent = new[] { 40, 60, 15, 30, 5 };
+		p.salary = 0.05f;
+		p.eatSprite = Add<SpriteRenderer> ("EatSprite", p.transform);
+		p.eatSprite.gameObject.SetActive (false);
+		p.spice = Spr ("spice");
+		p.arm = new[] { Obj ("ArmLeft", p.transform), Obj ("ArmRight", p.transform) };
+		var pgo = p.gameObject;
+
+		var pc = cont.pc = Add<PC> ("PC");
+		pc.co = pc.gameObject.AddComponent<ClickObject> ();
+		pc.co.enabled = false;
+		pc.co.actions = new[] {
+			M (146, "Activity", 1, pgo), M (147, "Activity", 2, pgo),
+			M (148, "", 0, null, Make (4, i => new Action { nameNum = 242 + i * 2, aboutNum = 243 + i * 2, message = "EatSelect", messageNum = i, controller = go })),
+			M (150, "OpenShop"), M (70, "UseSpice", 0, go) };
+		cont.eatPrices = new[] { 300, 500, 50, 150 };
+		cont.eatObj = Make (4, i => Add<SpriteRenderer> ("Food" + (i + 1), room).gameObject);
+		foreach (var f in cont.eatObj) {
+			f.GetComponent<SpriteRenderer> ().sprite = Spr (f.name);
+			f.SetActive (false);
+		}
+		cont.eatBag = Obj ("Bag", room, false);
+		pc.item = new[] {
+			new ShopList { nameNum = 159, leadTime = 86400, item = new[] { I (163, 1000), I (164, 1500) } },
+			new ShopList { nameNum = 160, leadTime = 43200, item = new[] { I (165, 300, "space"), I (166, 400, "sea"), I (167, 500, "city") } },
+			new ShopList { nameNum = 161, leadTime = 172800, item = new[] { I (168, 5000), I (169, 20000) } },
+			new ShopList { nameNum = 162, leadTime = 86400, item = new[] { I (170, 0), I (171, 800), I (179, 1200) } },
+			new ShopList { nameNum = 158, leadTime = 259200, item = new[] { I (158, 10000) } } };
+
+		var b = cont.bed = Add<bed> ("Bed");
+		b.co = b.gameObject.AddComponent<ClickObject> ();
+		b.co.enabled = false;
+		cont.pillows = Make (3, i => Add<MeshRenderer> (i == 0 ? "PillowOnBed" : "Pillow" + i, room).gameObject);
+		cont.pillowTex = Make (4, i => Tex ("pillow" + (i % 2 + 1) + (i < 2 ? "" : "back")));
+		cont.pillowArm = Add<MeshRenderer> ("PillowInArms", p.transform).gameObject;
+		cont.pillowArm.SetActive (false);
+		var pg = Add<PillowsGroup> ("Pillows", room);
+		pg.gameObject.AddComponent<ClickObject> ().enabled = false;
+		pg.targetGUI = pg.transform;
+		pg.Reset ();
+		b.co.actions = new[] { M (153, "Activity", 3, pgo), M (155, "PillowRotate", 0, go), M (156, "PillowRemove", 0, go), M (157, "ObjectAnswer", 0, pg.gameObject) };
+
+		cont.posters = Make (3, i => Add<MeshRenderer> ("Poster" + (i + 1), room).gameObject.AddComponent<Poster> ());
+		cont.figures = Make (3, i => Add<SpriteRenderer> ("Figure" + (i + 1), room).gameObject.AddComponent<Figure> ());
+		cont.figureSprites = Make (3, i => Spr ("figure" + (i + 1)));
+		cont.aquarium = Obj ("Aquarium", room);
+		var shelf = Add<ClickObject> ("Shelf", room);
+		shelf.enabled = false;
+		shelf.actions = new[] { M (158, "BuyAquarium", 0, go) };
+		cont.catObject = Add<cat> ("Cat", room);
+		cont.specialObjects = new[] { Obj ("Pumpkin", room), Obj ("NewYearTree", room), Obj ("CoffeeMachine", room) };
+
+		cont.skin = new GUISkin ();
+		cont.skinTr = new GUISkin ();
+		cont.fonts = Make (3, i => new Font { name = "font" + i });
+		cont.guiTex = Make (17, i => Tex (new[] { "", "<", ">", "", "", "", "action", "order", "snow", "knock", "loan", "winter", "summer", "clouds", "window", "money", "speed" } [i]));
+		cont.helpText = new[] { "", "" };
+		cont.orientations = new[] { ScreenOrientation.AutoRotation, ScreenOrientation.Portrait, ScreenOrientation.LandscapeLeft };
+		cont.whatsNew = "Новое в этой версии:{0}синхронизация сохранений, кофемашина и новые события.";
+		cont.defaultOption = new[] { C (81, "ResetText") };
+		cont.tutorial = new[] { E (112, 113, C (114, "Tutorial")), E (115, 116, C (114, "Tutorial")), E (117, 118, C (119, "TutorialEnd")) };
+
+		cont.menuButtons = new[] {
+			new MenuAction { nameNum = 31, nextSelect = 1, submenu = new[] {
+				S (40, "Sound"), S (41, "SelectName"), S (42, "GetLanguages", 0, new Action[0]), S (43, "AutoMode"),
+				S (266, "", 0, A (267, "Sync", 1), A (268, "Sync", 2), A (47, "Sync", 3), A (48, "Sync", 5)),
+				S (44, "", 0, A (45, "ActivePush"), A (223, "ChangeGraphics"), A (228, "ChangeOrientation", 1)) } },
+			new MenuAction { nameNum = 32, message = "Stat" },
+			new MenuAction { nameNum = 33, nextSelect = 1, eventsNum = 7, submenu = new[] {
+				S (49, "BuyProduct", 0), S (50, "BuyProduct", 1), S (51, "BuyProduct", 2), S (52, "BuyProduct", 3),
+				A<SubmenuAction> (53, "GetProduct", 0, pu.gameObject), S (54, "BuyProduct", 5), S (55, "BuyProduct", 6), S (56, "BuyProduct", 7), S (57, "BuyProduct", 8) } },
+			new MenuAction { nameNum = 34, message = "About", eventsNum = 1 },
+			new MenuAction { nameNum = 35, nextSelect = 1, submenu = new[] {
+				S (59, "MoneyCheat"), S (60, "PlusDayCheat"), S (62, "ChangeDay"), S (63, "Kill"), S (263, "TimeMachine") } },
+			new MenuAction { nameNum = 36, nextSelect = 1, submenu = new[] { S (64, "OpenSite", 1), S (66, "OpenSite", 3), S (83, "OpenSite", 4) } },
+			new MenuAction { nameNum = 37, message = "OpenSite", messageNum = 2 },
+			new MenuAction { nameNum = 38, message = "Reset" },
+			new MenuAction { nameNum = 39, message = "Quit" } };
+		cont.menuButtons [0].submenu [2].nextSelect = 1;
+		cont.menuButtons [0].submenu [4].hide = true;
+		cont.menuButtons [0].submenu [1].eventsNum = 2;
+		cont.menuButtons [0].submenu [3].eventsNum = 13;
+
+		var big = new[] { 4, 5, 9 };
+		var events = new[] {
+			E (0, 0, C (85, "EatYes"), C (86, "ResetText")),
+			new MainEvent { nameNum = 34, text = "Your Life Simulator{0}Version {1}", textNewLine = true, answer = new[] { C (81, "ResetText"), C (266, "SynchronizationMenu") } },
+			E (41, 87, Ok), E (180, 88, C (188, "Coffee"), C (81, "ResetText")),
+			E (181, 89, C (49, "BuyProduct", 0), C (50, "BuyProduct", 1), C (82, "UseNootrop")),
+			E (91, 92, C (188, "ShowAd", 9), C (56, "BuyProduct", 7), C (57, "BuyProduct", 8)),
+			new MainEvent (), E (33, 0, Ok),
+			new MainEvent { nameNum = 93, blockButton = true, answer = new[] { C (94, "Revil"), C (38, "Reset") } },
+			E (206, 95, C (58, "BuyProduct", 4), C (55, "BuyProduct", 6), C (82, "RevilWithNootrop")),
+			E (103, 105, C (91, "EventStart", 5), C (81, "ResetText")), E (54, 107, Ok), new MainEvent (), E (43, 0, Ok), E (266, 0) };
+		foreach (var i in big) {
+			events [i].bigButton = true;
+			events [i].windowSize = 6;
+		}
+		cont.actionEvents = Make (15, i => new ActionEvents { @event = events [i] });
+
+		ev.loans = new[] { new LoanOption { money = 500, win = 700, timer = 259200, coof = 80 }, new LoanOption { money = 2000, win = 3000, timer = 432000, coof = 60 } };
+		ev.events = new[] {
+			W (120, 121, 500, 86400, 0, true, C (85, "LoanYes", 0, 500), C (86, "LoanNo", 0)),
+			W (120, 122, 2000, 172800, 0, true, C (85, "LoanYes", 1, 2000), C (86, "LoanNo", 1)),
+			W (120, 123, 0, 86400, 0, false, C (124, "EndEvent", 2, 0, -20), C (86, "EndEvent", 2)),
+			W (125, 126, 0, 3600, 1, false, C (127, "OpenWindow"), C (86, "EndEvent", 3, 0, 10)),
+			W (128, 130, 0, 3600, 0, false, C (3, "EndEvent", 4, 0, 10)),
+			W (131, 132, 0, 3600, 0, false, C (3, "EndEvent", 5, -100)),
+			W (133, 134, 0, 7200, 3, true, C (135, "Spice"), C (86, "EndEvent", 6)),
+			W (136, 137, 0, 7200, 0, false, C (3, "EndEvent", 7, 0, 15)),
+			W (138, 139, 0, 3600, 2, true, C (135, "RollGift")),
+			W (140, 141, 100, 7200, 0, false, C (85, "EndEvent", 9, 100), C (86, "EndEvent", 9)),
+			W (142, 143, 0, 14400, 0, false, C (3, "EndEvent", 10, 0, -15)),
+			W (144, 145, 0, 14400, 0, false, C (3, "EndEvent", 11, -200)),
+			W (189, 190, 300, 43200, 0, false, C (3, "EndEvent", 12, 300)),
+			W (191, 194, 0, 86400, 0, true, C (135, "CoffeeShop"), C (86, "EndEvent", 13)),
+			W (195, 196, 0, 172800, 0, false, C (3, "EndEvent", 14, -500, -20)),
+			W (197, 198, 0, 3600, 0, true, C (82, "Candy")) };
+		ev.events [1].previousEventCheck = new[] { new Vector3 (0, 1, 1) };
+		ev.events [2].previousEventCheck = new[] { new Vector3 (0, 0, 0) };
+		ev.events [0].loan = ev.events [1].loan = true;
+		ev.events [8].timeLimit = new Vector2 (8, 12);
+
+		cont.data = new GameData { money = 500, nootrop = 1, revives = 1, states = new float[] { 259200, 259200, 259200 } };
+	}
+}
