@@ -105,7 +105,7 @@ public static class Game {
 		cont.lTurn = Add<lampTurn> ("Lamp", room);
 		cont.lTurn.l = cont.lTurn.gameObject.AddComponent<Light> ();
 		cont.times = Make (2, i => new Times {
-			hours = new Vector2 (7, 19), lights = new[] { Add<Light> (i == 0 ? "Sun" : "Moon", room) }, objs = new GameObject[0],
+			hours = new Vector2 (9, 16), lights = new[] { Add<Light> (i == 0 ? "Sun" : "Moon", room) }, objs = new GameObject[0],
 			dirLight = i == 0 ? Color.white : Color.gray, guiColor = Color.white, winMaterial = new Material { name = i == 0 ? "day" : "night" } });
 		cont.cTime = -1;
 		cont.highLevelGraphics = new[] { Obj ("Shadows", room) };
@@ -176,7 +176,7 @@ public static class Game {
 		cont.skin = new GUISkin ();
 		cont.skinTr = new GUISkin ();
 		cont.fonts = Make (3, i => new Font { name = "font" + i });
-		cont.guiTex = Make (17, i => Tex (new[] { "", "<", ">", "", "", "", "action", "order", "snow", "knock", "loan", "winter", "summer", "clouds", "window", "money", "speed" } [i]));
+		cont.guiTex = Make (17, i => Tex (new[] { "", "<", ">", "", "", "", "action", "order", "snow", "knock", "loan", "summer", "winter", "clouds", "window", "money", "speed" } [i]));
 		cont.helpText = new[] { "", "" };
 		cont.orientations = new[] { ScreenOrientation.AutoRotation, ScreenOrientation.Portrait, ScreenOrientation.LandscapeLeft };
 		cont.whatsNew = "Новое в этой версии:{0}синхронизация сохранений, кофемашина и новые события.";
@@ -187,7 +187,7 @@ public static class Game {
 			new MenuAction { nameNum = 31, nextSelect = 1, submenu = new[] {
 				S (40, "Sound"), S (41, "SelectName"), S (42, "GetLanguages", 0, new Action[0]), S (43, "AutoMode"),
 				S (266, "", 0, A (267, "Sync", 1), A (268, "Sync", 2), A (47, "Sync", 3), A (48, "Sync", 5)),
-				S (44, "", 0, A (45, "ActivePush"), A (223, "ChangeGraphics"), A (228, "ChangeOrientation", 1)) } },
+				S (44, "", 0, A (45, "ActivePush"), A (0, "ChangeGraphics"), A (0, "ChangeOrientation", 1)) } },
 			new MenuAction { nameNum = 32, message = "Stat" },
 			new MenuAction { nameNum = 33, nextSelect = 1, eventsNum = 7, submenu = new[] {
 				S (49, "BuyProduct", 0), S (50, "BuyProduct", 1), S (51, "BuyProduct", 2), S (52, "BuyProduct", 3),
@@ -209,11 +209,11 @@ public static class Game {
 			E (0, 0, C (85, "EatYes"), C (86, "ResetText")),
 			new MainEvent { nameNum = 34, text = "Your Life Simulator{0}Version {1}", textNewLine = true, answer = new[] { C (81, "ResetText"), C (266, "SynchronizationMenu") } },
 			E (41, 87, Ok), E (180, 88, C (188, "Coffee"), C (81, "ResetText")),
-			E (181, 89, C (49, "BuyProduct", 0), C (50, "BuyProduct", 1), C (82, "UseNootrop")),
-			E (91, 92, C (188, "ShowAd", 9), C (56, "BuyProduct", 7), C (57, "BuyProduct", 8)),
+			E (181, 89, C (49, "BuyProduct", 0), C (50, "BuyProduct", 1), C (0, "UseNootrop")),
+			E (91, 92, C (0, "ShowAd", 9), C (56, "BuyProduct", 7), C (57, "BuyProduct", 8)),
 			new MainEvent (), E (33, 0, Ok),
 			new MainEvent { nameNum = 93, blockButton = true, answer = new[] { C (94, "Revil"), C (38, "Reset") } },
-			E (206, 95, C (58, "BuyProduct", 4), C (55, "BuyProduct", 6), C (82, "RevilWithNootrop")),
+			E (206, 95, C (58, "BuyProduct", 4), C (55, "BuyProduct", 6), C (0, "RevilWithNootrop")),
 			E (103, 105, C (91, "EventStart", 5), C (81, "ResetText")), E (54, 107, Ok), new MainEvent (), E (43, 0, Ok), E (266, 0) };
 		foreach (var i in big) {
 			events [i].bigButton = true;

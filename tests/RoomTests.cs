@@ -1,0 +1,56 @@
+using UnityEngine;
+using Xunit;
+using static G;
+
+public class RoomTests {
+	[Fact]
+	public void DayAndNightFollowTheClockAndTheSeasonAndChangeDaySwitchesThem () {
+		NewGame (true);
+		Clock.At (172, 21);
+		Assert.Equal (0, Cont.use.cTime);
+		Assert.False (Cont.use.cloud.gameObject.activeSelf);
+		Clock.At (10, 23);
+		Assert.Equal (1, Cont.use.cTime);
+		Clock.At (10, 12);
+		Assert.Equal (0, Cont.use.cTime);
+		Assert.True (Cont.use.cloud.gameObject.activeSelf);
+		Assert.Equal ("winter", Cont.use.times [0].winMaterial.GetTexture ("_MainTex").name);
+		Menu ("Cheats", "Day / night");
+		Assert.Equal (1, Cont.use.cTime);
+		Assert.True (D.lamp);
+	}
+
+	[Fact]
+	public void SettingsSwitchSoundGraphicsOrientationAutoModeAndReminders () {
+		NewGame ();
+		Assert.True (Cont.use.a.isPlaying);
+		Menu ("Settings", "Sound");
+		Assert.False (Cont.use.a.isPlaying);
+		Assert.Equal (0, PlayerPrefs.GetInt ("sound"));
+		Press ("Other");
+		Press ("Graphics");
+		Assert.True (Shows ("Graphics: High"), Host.Screen);
+		Press ("Orientation");
+		Assert.Equal (ScreenOrientation.Portrait, Screen.orientation);
+		Press ("Reminders");
+		Press ("<");
+		Press ("Auto mode");
+		Assert.True (D.autoMode);
+		Host.Command ("quit");
+		Assert.Contains ("Reminder in", output.ToString ());
+		Start (prefs);
+		Assert.Equal (2, P.cAction2);
+		Assert.Equal (2, QualitySettings.GetQualityLevel ());
+	}
+
+	[Fact]
+	public void TheLanguagesComeFromTheFilesAndRussianChangesTheTexts () {
+		NewGame ();
+		Menu ("Settings", "Language");
+		Assert.True (Shows ("English") && Shows ("Русский"));
+		Press ("Русский");
+		Host.Seconds (2);
+		Assert.True (Shows ("Меню"), Host.Screen);
+		Assert.Equal ("Русский", PlayerPrefs.GetString ("lang"));
+	}
+}

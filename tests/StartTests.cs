@@ -1,0 +1,39 @@
+using UnityEngine;
+using Xunit;
+using static G;
+
+public class StartTests {
+	[Fact]
+	public void LoadingOpensMainAndANewGameRunsTheTutorialKeepingTheName () {
+		Start (System.IO.Path.GetTempFileName () + ".json");
+		Assert.Equal ("Main", Application.loadedLevelName);
+		Assert.True (Shows ("What is your name?"), Host.Screen);
+		Host.Command ("type 1 Anna");
+		Press ("Next");
+		Assert.True (Shows ("Satiety, energy and mood"));
+		Press ("Next");
+		Press ("Start");
+		Assert.True (Shows ("Menu"));
+		Restart ();
+		Assert.Equal ("Anna", D.name);
+		Assert.False (Shows ("What is your name?"));
+	}
+}
+
+public class SaveTests {
+	[Fact]
+	public void QuittingSavesAndTimeAwayLowersStatesAndOrderTimers () {
+		NewGame ();
+		D.money = 1000;
+		Click ("PC");
+		Press ("Shop");
+		Press ("Posters");
+		Press ("Space poster");
+		Assert.InRange (D.shop [1].items [0].timer, 43190, 43200);
+		Restart (3600);
+		Assert.True (D.shop [1].items [0].order);
+		Assert.InRange (D.shop [1].items [0].timer, 43200 - 3700, 43200 - 3590);
+		Assert.InRange (P.states [0].current, 259200 - 3700, 259200 - 3590);
+		Assert.Equal (700, D.money);
+	}
+}
