@@ -234,14 +234,14 @@ public class EventsCont : MonoBehaviour {
 	public virtual void Spice() {
 		Cont.use.data.events [6] = 5;
 		Cont.use.data.spice = true;
-		StartCoroutine(CloseDoor(events[6].door));
+		FullEnd(events[6].door);
 	}
 
 	public virtual void CoffeeShop() {
 		Cont.use.data.events [13] = 2;
 		Cont.use.data.coffeeMachine = true;
 		Cont.use.specialObjects [2].SetActive(true);
-		StartCoroutine(CloseDoor(events[13].door));
+		FullEnd(events[13].door);
 	}
 
 	public virtual void Candy() {

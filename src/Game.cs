@@ -63,8 +63,8 @@ public static class Game {
 		return r;
 	}
 
-	static ChildEvent C (int nameNum, string message, int messageNum = 0, int money = 0, int mood = 0) =>
-		new ChildEvent { nameNum = nameNum, message = message, messageNum = messageNum, money = money, minusMoodPercent = mood };
+	static ChildEvent C (int nameNum, string message, int messageNum = 0, int money = 0, int mood = 0, int answer = 0) =>
+		new ChildEvent { nameNum = nameNum, message = message, messageNum = messageNum, money = money, minusMoodPercent = mood, answerNum = answer, answer = answer != 0 ? "" + answer : "" };
 
 	static T E<T> (int nameNum, int textNum, params ChildEvent[] answer) where T : MainEvent, new() =>
 		new T { nameNum = nameNum, textNum = textNum, answer = answer };
@@ -223,22 +223,22 @@ public static class Game {
 
 		ev.loans = new[] { new LoanOption { money = 500, win = 700, timer = 259200, coof = 80 }, new LoanOption { money = 2000, win = 3000, timer = 432000, coof = 60 } };
 		ev.events = new[] {
-			W (120, 121, 500, 86400, 0, true, C (85, "LoanYes", 0, 500), C (86, "LoanNo", 0)),
-			W (120, 122, 2000, 172800, 0, true, C (85, "LoanYes", 1, 2000), C (86, "LoanNo", 1)),
-			W (120, 123, 0, 86400, 0, false, C (124, "EndEvent", 2, 0, -20), C (86, "EndEvent", 2)),
-			W (125, 126, 0, 3600, 1, false, C (127, "OpenWindow"), C (86, "EndEvent", 3, 0, 10)),
-			W (128, 130, 0, 3600, 0, false, C (3, "EndEvent", 4, 0, 10)),
-			W (131, 132, 0, 3600, 0, false, C (3, "EndEvent", 5, -100)),
-			W (133, 134, 0, 7200, 3, true, C (135, "Spice"), C (86, "EndEvent", 6)),
-			W (136, 137, 0, 7200, 0, false, C (3, "EndEvent", 7, 0, 15)),
-			W (138, 139, 0, 3600, 2, true, C (135, "RollGift")),
-			W (140, 141, 100, 7200, 0, false, C (85, "EndEvent", 9, 100), C (86, "EndEvent", 9)),
-			W (142, 143, 0, 14400, 0, false, C (3, "EndEvent", 10, 0, -15)),
-			W (144, 145, 0, 14400, 0, false, C (3, "EndEvent", 11, -200)),
-			W (189, 190, 300, 43200, 0, false, C (3, "EndEvent", 12, 300)),
-			W (191, 194, 0, 86400, 0, true, C (135, "CoffeeShop"), C (86, "EndEvent", 13)),
-			W (195, 196, 0, 172800, 0, false, C (3, "EndEvent", 14, -500, -20)),
-			W (197, 198, 0, 3600, 0, true, C (82, "Candy")) };
+			W (120, 121, 500, 86400, 0, true, C (85, "LoanYes", 0, 500, 0, 4), C (86, "LoanNo", 0, 0, 0, 5)),
+			W (120, 122, 2000, 172800, 0, true, C (85, "LoanYes", 1, 2000, 0, 4), C (86, "LoanNo", 1, 0, 0, 5)),
+			W (120, 123, 0, 86400, 0, false, C (124, "EndEvent", 2, 0, -20, 6), C (86, "EndEvent", 2, 0, 0, 7)),
+			W (125, 126, 0, 3600, 1, false, C (127, "OpenWindow"), C (86, "EndEvent", 3, 0, 10, 8)),
+			W (128, 130, 0, 3600, 0, false, C (3, "EndEvent", 4, 0, 10, 9)),
+			W (131, 132, 0, 3600, 0, false, C (3, "EndEvent", 5, -100, 0, 173)),
+			W (133, 134, 0, 7200, 3, true, C (135, "Spice", 0, 0, 0, 10), C (86, "EndEvent", 6, 0, 0, 11)),
+			W (136, 137, 0, 7200, 0, false, C (3, "EndEvent", 7, 0, 15, 9)),
+			W (138, 139, 0, 3600, 2, true, C (135, "RollGift", 0, 0, 0, 12)),
+			W (140, 141, 100, 7200, 0, false, C (85, "EndEvent", 9, 100, 0, 13), C (86, "EndEvent", 9, 0, 0, 17)),
+			W (142, 143, 0, 14400, 0, false, C (3, "EndEvent", 10, 0, -15, 18)),
+			W (144, 145, 0, 14400, 0, false, C (3, "EndEvent", 11, -200, 0, 173)),
+			W (189, 190, 300, 43200, 0, false, C (3, "EndEvent", 12, 300, 0, 19)),
+			W (191, 194, 0, 86400, 0, true, C (135, "CoffeeShop", 0, 0, 0, 20), C (86, "EndEvent", 13, 0, 0, 17)),
+			W (195, 196, 0, 172800, 0, false, C (3, "EndEvent", 14, -500, -20, 18)),
+			W (197, 198, 0, 3600, 0, true, C (82, "Candy", 0, 0, 0, 21)) };
 		ev.events [1].previousEventCheck = new[] { new Vector3 (0, 1, 1) };
 		ev.events [2].previousEventCheck = new[] { new Vector3 (0, 0, 0) };
 		ev.events [0].loan = ev.events [1].loan = true;

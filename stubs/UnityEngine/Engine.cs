@@ -9,7 +9,7 @@ public sealed class Coroutine : YieldInstruction {
 	internal MonoBehaviour o;
 	internal Stack<IEnumerator> s = new();
 	internal object w;
-	internal int f;
+	internal int f, n;
 	internal float u;
 	internal bool done;
 }
@@ -26,7 +26,7 @@ static class Engine {
 	internal static List<Coroutine> co = new();
 	internal static List<Object> doomed = new();
 	internal static List<(string n, Action b)> scenes = new();
-	internal static int busy, next = -1, level;
+	internal static int busy, next = -1, level, yields;
 	internal static bool building, quit, stopped;
 	internal static AsyncOperation async;
 	internal static Action act;
@@ -61,6 +61,7 @@ static class Engine {
 				else {
 					c.w = e.Current;
 					c.f = Time.frameCount;
+					c.n = ++yields;
 					if (c.w is WaitForSeconds w) c.u = Time.time + w.s;
 					return;
 				}
@@ -77,7 +78,7 @@ static class Engine {
 	};
 
 	static void Resume(bool eof) {
-		foreach (var c in co.Where(c => !c.done && Ready(c, eof)).ToList()) if (!c.done) Step(c);
+		foreach (var c in co.Where(c => !c.done && Ready(c, eof)).OrderBy(c => c.n).ToList()) if (!c.done) Step(c);
 		co.RemoveAll(c => c.done);
 	}
 
