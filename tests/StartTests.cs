@@ -30,10 +30,11 @@ public class SaveTests {
 		Press ("Posters");
 		Press ("Space poster");
 		Assert.InRange (D.shop [1].items [0].timer, 43190, 43200);
+		Host.Seconds (2);
+		Assert.Equal (700, D.money);
 		Restart (3600);
 		Assert.True (D.shop [1].items [0].order);
 		Assert.InRange (D.shop [1].items [0].timer, 43200 - 3700, 43200 - 3590);
 		Assert.InRange (P.states [0].current, 259200 - 3700, 259200 - 3590);
-		Assert.Equal (700, D.money);
 	}
 }
