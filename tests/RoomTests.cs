@@ -21,6 +21,19 @@ public class RoomTests {
 	}
 
 	[Fact]
+	public void TheLampAndTheWindowSwitchWhenClicked () {
+		NewGame ();
+		var lamp = D.lamp;
+		Click ("Lamp");
+		Assert.NotEqual (lamp, D.lamp);
+		Assert.Equal (D.lamp, Cont.use.lTurn.l.enabled);
+		Click ("Window");
+		Assert.True (D.windowOpen);
+		Click ("Window");
+		Assert.False (D.windowOpen);
+	}
+
+	[Fact]
 	public void SettingsSwitchSoundGraphicsOrientationAutoModeAndReminders () {
 		NewGame ();
 		Assert.True (Cont.use.a.isPlaying);
