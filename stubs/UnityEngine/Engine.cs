@@ -17,7 +17,6 @@ public class AsyncOperation : YieldInstruction {
 	internal int i;
 	public bool allowSceneActivation { get; set; } = true;
 	public bool isDone { get; internal set; }
-	public float progress { get; internal set; } = 0.9f;
 }
 
 static class Engine {
@@ -104,7 +103,7 @@ static class Engine {
 		Resume(true);
 		Destroys();
 		if (next >= 0) { var n = next; next = -1; Load(n); }
-		else if (async is { allowSceneActivation: true } o) { async = null; Load(o.i); o.isDone = true; o.progress = 1; }
+		else if (async is { allowSceneActivation: true } o) { async = null; Load(o.i); o.isDone = true; }
 		Input.esc = false;
 		GUI.pick = GUI.fpick = 0;
 		if (quit) Quit();

@@ -6,11 +6,6 @@ public struct Vector2 {
 	public float x, y;
 	public Vector2(float x, float y) { this.x = x; this.y = y; }
 	public static Vector2 zero => new();
-	public static Vector2 one => new(1, 1);
-	public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
-	public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
-	public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
-	public static Vector2 operator /(Vector2 a, float d) => new(a.x / d, a.y / d);
 	public static bool operator ==(Vector2 a, Vector2 b) => (Vector3)a == (Vector3)b;
 	public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 	public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0);
@@ -23,11 +18,8 @@ public struct Vector3 {
 	public Vector3(float x, float y, float z = 0) { this.x = x; this.y = y; this.z = z; }
 	public float this[int i] => i == 0 ? x : i == 1 ? y : z;
 	public static Vector3 zero => new();
-	public static Vector3 one => new(1, 1, 1);
 	public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
 	public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
-	public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
-	public static Vector3 operator /(Vector3 a, float d) => new(a.x / d, a.y / d, a.z / d);
 	public static bool operator ==(Vector3 a, Vector3 b) { var d = a - b; return d.x * d.x + d.y * d.y + d.z * d.z < 1e-10f; }
 	public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 	public override string ToString() => FormattableString.Invariant($"({x:F1}, {y:F1}, {z:F1})");
@@ -40,9 +32,6 @@ public struct Color {
 	public static Color black => new(0, 0, 0);
 	public static Color gray => new(.5f, .5f, .5f);
 	public static Color green => new(0, 1, 0);
-	public static Color red => new(1, 0, 0);
-	public static Color yellow => new(1, .92156863f, .015686275f);
-	public static Color clear => new(0, 0, 0, 0);
 	public static Color operator *(Color x, Color y) => new(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
 	public static Color operator *(Color x, float f) => new(x.r * f, x.g * f, x.b * f, x.a * f);
 }
@@ -54,26 +43,12 @@ public struct Rect {
 
 public static class Mathf {
 	public static float Floor(float f) => MathF.Floor(f);
-	public static int FloorToInt(float f) => (int)MathF.Floor(f);
-	public static float Round(float f) => MathF.Round(f);
-	public static int RoundToInt(float f) => (int)MathF.Round(f);
-	public static float Abs(float f) => MathF.Abs(f);
-	public static int Abs(int i) => Math.Abs(i);
-	public static float Min(float a, float b) => a < b ? a : b;
-	public static int Min(int a, int b) => a < b ? a : b;
-	public static float Max(float a, float b) => a > b ? a : b;
-	public static int Max(int a, int b) => a > b ? a : b;
-	public static float Clamp(float v, float a, float b) => v < a ? a : v > b ? b : v;
-	public static int Clamp(int v, int a, int b) => v < a ? a : v > b ? b : v;
-	public static float Clamp01(float v) => Clamp(v, 0, 1);
-	public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 	public static float MoveTowards(float c, float t, float d) => MathF.Abs(t - c) <= d ? t : c + MathF.Sign(t - c) * d;
 	public static float PingPong(float t, float l) => l - MathF.Abs(t - MathF.Floor(t / (l * 2)) * l * 2 - l);
 }
 
 public static class Random {
-	static System.Random r = new();
-	public static void InitState(int s) => r = new(s);
+	static readonly System.Random r = new();
 	public static float value => (float)r.NextDouble();
 	public static int Range(int a, int b) => b > a ? r.Next(a, b) : a;
 	public static float Range(float a, float b) => a + (b - a) * value;

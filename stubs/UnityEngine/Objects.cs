@@ -41,7 +41,6 @@ public sealed class GameObject : Object {
 	}
 	public Component GetComponent(Type t) => comps.FirstOrDefault(t.IsInstanceOfType);
 	public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
-	public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
 	public void SendMessage(string n) => SendMessage(n, null);
 	public void SendMessage(string n, object v) {
 		var any = false;
@@ -80,7 +79,6 @@ public class MonoBehaviour : Behaviour {
 		Engine.Step(c);
 		return c;
 	}
-	public void StopAllCoroutines() { foreach (var c in Engine.co) if (ReferenceEquals(c.o, this)) c.done = true; }
 }
 
 public class Transform : Component {

@@ -5,7 +5,7 @@ using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine;
 
-public enum KeyCode { None, Return = 13, Escape = 27 }
+public enum KeyCode { None, Escape = 27 }
 public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
 public enum SystemLanguage { Belarusian, English, German, Japanese, Russian, Ukrainian, Unknown }
 public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
@@ -41,7 +41,6 @@ public static class Screen {
 public static class Debug {
 	public static void Log(object m) => Console.Error.WriteLine(m);
 	public static void Log(object m, Object c) => Log(m);
-	public static void LogWarning(object m) => Log(m);
 	public static void LogError(object m) => Log(m);
 }
 
@@ -70,12 +69,9 @@ public static class PlayerPrefs {
 	public static bool HasKey(string k) => D.ContainsKey(k);
 	public static string GetString(string k, string v = "") => D.GetValueOrDefault(k) as string ?? v;
 	public static int GetInt(string k, int v = 0) => D.GetValueOrDefault(k) is int i ? i : v;
-	public static float GetFloat(string k, float v = 0) => D.GetValueOrDefault(k) switch { float f => f, int i => i, _ => v };
 	public static void SetString(string k, string v) => W(k, v);
 	public static void SetInt(string k, int v) => W(k, v);
-	public static void SetFloat(string k, float v) => W(k, v);
 	public static void DeleteKey(string k) { D.Remove(k); Save(); }
-	public static void DeleteAll() { D.Clear(); Save(); }
 	public static void Save() { var s = JsonSerializer.Serialize(D); File.WriteAllText(p, s); }
 }
 
@@ -96,7 +92,6 @@ public static class Resources {
 	static string P(string p) => Path.Combine(AppContext.BaseDirectory, "Resources", p);
 	static TextAsset A(string f) => new() { name = Path.GetFileNameWithoutExtension(f), text = File.ReadAllText(f) };
 	public static Object Load(string p) => File.Exists(p = P(p + ".txt")) ? A(p) : null;
-	public static T Load<T>(string p) where T : Object => Load(p) as T;
 	public static Object[] LoadAll(string p) => Directory.Exists(p = P(p)) ? Directory.GetFiles(p).Order(StringComparer.Ordinal).Select(A).ToArray<Object>() : new Object[0];
 }
 
