@@ -34,9 +34,13 @@ public class PC : MonoBehaviour {
 			Cont.use.data.shop [c].items [i].order = true;
 			Cont.use.data.shop [c].items [i].timer = item [c].leadTime;
 			Cont.use.StartCoroutine (Cont.use.Purchase (item [c].item [i].price));
-			Cont.use.helpText [0] = GetText (84);
-			Cont.use.helpText [1] = OrderText (96, item [c].leadTime);
+			OrderInfo (item [c].leadTime);
 		}
+	}
+
+	public virtual void OrderInfo (float seconds) {
+		Cont.use.helpText [0] = GetText (84);
+		Cont.use.helpText [1] = OrderText (96, seconds);
 	}
 
 	public virtual string OrderText (int textNum, float seconds) => string.Format (GetText (textNum), Cont.use.TextTimer (seconds) + "\n");
@@ -49,10 +53,9 @@ public class PC : MonoBehaviour {
 
 	public virtual void Select (int c, int i) {
 		var s = Cont.use.data.shop [c].items [i];
-		if (s.order) {
-			Cont.use.helpText [0] = GetText (84);
-			Cont.use.helpText [1] = OrderText (96, (float)s.timer);
-		} else if (!s.stat)
+		if (s.order)
+			OrderInfo ((float)s.timer);
+		else if (!s.stat)
 			Buy (c, i);
 		else if (c == 2)
 			Cont.use.data.shop [c].cUse = i + 1;
