@@ -29,7 +29,6 @@ public class Player : MonoBehaviour {
 		var d = Cont.use.data;
 		for (int i = 0; i < states.Length; i++)
 			states [i].current = d.states [i];
-		cAction2 = 0;
 		if (d.action != 0)
 			Activity (d.action);
 		Live (TimeCont.use.diffInSeconds, true);
