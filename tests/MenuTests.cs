@@ -24,9 +24,9 @@ public class MenuTests {
 			Host.Command ("type 1 anna");
 			Press ("OK");
 			Assert.True (Shows ("Logged in as anna."), Host.Screen);
-			Press ("Close");
-			Press ("Synchronisation");
-			Press ("Change password");
+			Restart ();
+			Assert.Equal ("Anna", D.name);
+			Menu ("About", "Synchronisation", "Close", "Settings", "Synchronisation", "Change password");
 			Host.Command ("type 1 secret");
 			Press ("OK");
 			for (int i = 0; i < 3; i++)
@@ -53,6 +53,9 @@ public class MenuTests {
 			Assert.True (Shows ("Logged in as anna."));
 			Restart ();
 			Assert.Equal ("Anna", D.name);
+			Assert.Equal (1, D.action);
+			Menu ("About", "Synchronisation", "Close", "Settings", "Synchronisation", "Log out");
+			Restart ();
 			Assert.Equal (1, D.action);
 		} finally {
 			Environment.SetEnvironmentVariable ("SYNC_SERVER", null);

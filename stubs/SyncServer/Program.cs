@@ -35,6 +35,8 @@ static class Program {
 			query.TryGetValue("log", out string log);
 			query.TryGetValue("pass", out string pass);
 			string answer;
+			bool save = name == "get1.php" || name == "get2.php" || name == "get3.php";
+			bool refused = false;
 			if (name == "reg.php") {
 				if (users.ContainsKey(log))
 					answer = "userexists";
@@ -42,21 +44,22 @@ static class Program {
 					answer = Guid.NewGuid().ToString("N").Substring(0, 8);
 					users[log] = new User { pass = answer };
 				}
-			} else if (log == null || !users.TryGetValue(log, out User u) || u.pass != pass)
+			} else if (log == null || !users.TryGetValue(log, out User u) || u.pass != pass) {
 				answer = "logerror";
-			else if (name == "getNum.php")
-				answer = u.num.ToString();
+				refused = save;
+			} else if (name == "getNum.php")
+				answer = u.num == 0 ? "" : u.num.ToString();
 			else if (name == "chpass.php")
 				answer = u.pass = query["npass"];
 			else if (name == "set.php") {
 				u.saves = new[] { query["s1"], query["s2"], query["s3"] };
 				answer = (++u.num).ToString();
-			} else if (name == "get1.php" || name == "get2.php" || name == "get3.php")
+			} else if (save)
 				answer = u.saves[name[3] - '1'];
 			else
 				answer = "";
 			byte[] body = Encoding.UTF8.GetBytes(answer);
-			ctx.Response.StatusCode = 200;
+			ctx.Response.StatusCode = refused ? 403 : 200;
 			ctx.Response.ContentType = "text/plain; charset=utf-8";
 			ctx.Response.ContentLength64 = body.Length;
 			ctx.Response.OutputStream.Write(body, 0, body.Length);
