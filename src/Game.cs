@@ -171,7 +171,10 @@ public static class Game {
 		shelf.enabled = false;
 		shelf.actions = new[] { M (158, "BuyAquarium", 0, go) };
 		cont.catObject = Add<cat> ("Cat", room);
-		cont.specialObjects = new[] { Obj ("Pumpkin", room), Obj ("NewYearTree", room), Obj ("CoffeeMachine", room) };
+		var coffee = Add<ClickObject> ("CoffeeMachine", room);
+		coffee.enabled = false;
+		coffee.actions = new[] { M (180, "Coffee", 0, go) };
+		cont.specialObjects = new[] { Obj ("Pumpkin", room), Obj ("NewYearTree", room), coffee.gameObject };
 
 		cont.skin = new GUISkin ();
 		cont.skinTr = new GUISkin ();
@@ -219,6 +222,7 @@ public static class Game {
 			events [i].bigButton = true;
 			events [i].windowSize = 6;
 		}
+		events [4].backButton = events [5].backButton = true;
 		cont.actionEvents = Make (15, i => new ActionEvents { @event = events [i] });
 
 		ev.loans = new[] { new LoanOption { money = 500, win = 700, timer = 259200, coof = 80 }, new LoanOption { money = 2000, win = 3000, timer = 432000, coof = 60 } };

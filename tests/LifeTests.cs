@@ -56,6 +56,9 @@ public class LifeTests {
 	public void AnAdPaysTenRoubles () {
 		NewGame ();
 		Press ("(blank)");
+		Press ("Close");
+		Assert.False (Shows ("Watch an ad"));
+		Press ("(blank)");
 		Press ("Watch an ad 10₽");
 		Host.Command ("pause");
 		Host.Command ("resume");
