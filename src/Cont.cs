@@ -1409,6 +1409,7 @@ public class Cont : MonoBehaviour {
     public void Posters(int v, bool pSave) {
 		cPoster = v;
 		oldPosterPlace = -1;
+		cPosterPlace = -1;
 		player.DisableAction();
 		StartCoroutine (pc.co.GUIStat (false, true));
         StartCoroutine (bed.co.GUIStat (false, true));

@@ -3,9 +3,7 @@ using Xunit;
 using static G;
 
 public class PlaceTests {
-	[Fact]
-	public void APosterIsPlacedMovedAndRemoved () {
-		NewGame ();
+	static void PlaceTheCityPoster () {
 		D.shop [1].items [2].stat = true;
 		Click ("PC");
 		Press ("Shop");
@@ -13,6 +11,12 @@ public class PlaceTests {
 		Press ("City poster - owned");
 		Click ("Poster2");
 		Press ("OK");
+	}
+
+	[Fact]
+	public void APosterIsPlacedMovedAndRemoved () {
+		NewGame ();
+		PlaceTheCityPoster ();
 		Assert.Equal (new[] { 0, 3, 0 }, D.posters);
 		Assert.Equal ("city", Cont.use.posters [1].GetComponent<Renderer> ().material.mainTexture.name);
 		Click ("Poster2");
@@ -51,8 +55,9 @@ public class PlaceTests {
 	}
 
 	[Fact]
-	public void AFigureIsPlacedMovedAndCancelled () {
+	public void AFigureIsPlacedMovedAndCancelledAfterAPosterIsPlaced () {
 		NewGame ();
+		PlaceTheCityPoster ();
 		Click ("PC");
 		Press ("Shop");
 		Press ("Figures");
