@@ -71,7 +71,7 @@ public class PC : MonoBehaviour {
 	}
 
 	public virtual void OnGUI () {
-		if (!Cont.use.shop || Cont.use.helpText [0] != string.Empty)
+		if (!Cont.use.shop || Cont.use.menu || Cont.use.helpText [0] != string.Empty)
 			return;
 		var g = Cont.guiX;
 		var r = new Rect (Screen.width / 2 - g * 1.75f, g * 1.5f, g * 3.5f, g * 0.5f);
