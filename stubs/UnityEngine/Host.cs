@@ -94,7 +94,8 @@ public static class GUI {
 	public static bool Button(Rect r, string t) {
 		if (string.IsNullOrEmpty(t)) t = "(blank)";
 		bt.Add(t);
-		rec.Add($"[{bt.Count}] {t}");
+		var c = skin.button.normal.textColor;
+		rec.Add($"[{bt.Count}] {t}" + (c.g > 0 && c.r == 0 && c.b == 0 ? " (green)" : ""));
 		if (pick != bt.Count || pickT != t) return false;
 		pick = 0;
 		return true;
