@@ -108,7 +108,7 @@ public class Cont : MonoBehaviour {
     private int deadReason;
     private WWW www;
     private string[] syncLog;
-    public string server = "http://lifesim-sync.example/simulator/sync/";
+    public string server = "https://lifesim-sync.example/simulator/sync/";
     private bool csync;
     private byte[] key = System.Text.Encoding.UTF8.GetBytes("KEY_HERE");
     private byte[] iv = System.Text.Encoding.UTF8.GetBytes("IV__HERE");
@@ -594,7 +594,7 @@ public class Cont : MonoBehaviour {
 	}
 
     public string TextCase (float n, string[] v) {
-        for (; n > 14; n -= 10 * Mathf.Floor(n / 10));
+        for (; n > 14; n %= n > 99 ? 100 : 10);
         if (n == 1)
             return v[0];
         if (n > 1 && n < 5)
@@ -1087,6 +1087,7 @@ public class Cont : MonoBehaviour {
 							if (GUI.Button (new Rect (t.x, cCurrect.y + t.y, guiX * 0.35f, guiX * 0.35f), guiTex [7]))
 								COrderInfo ();
 						}
+						GUI.color = c;
 						t.y = t.y + guiX * 0.4f;
 					}
 					if (data.loan.num != 0) {
@@ -1712,7 +1713,7 @@ public class Cont : MonoBehaviour {
 				Debug.Log ("syncing");
 				csync = true;
                 Save();
-                var swww = new WWW(Uri.EscapeUriString(String.Format(server + "set.php?log={0}&pass={1}&s1={2}&s2={3}&s3={4}", syncLog [0], syncLog [1], PlayerPrefs.GetString("pl"), PlayerPrefs.GetString("date"), PlayerPrefs.GetString("assembly-info"))));
+                using var swww = new WWW(String.Format(server + "set.php?log={0}&pass={1}&s1={2}&s2={3}&s3={4}", Uri.EscapeDataString(syncLog [0]), Uri.EscapeDataString(syncLog [1]), Uri.EscapeDataString(PlayerPrefs.GetString("pl")), Uri.EscapeDataString(PlayerPrefs.GetString("date")), Uri.EscapeDataString(PlayerPrefs.GetString("assembly-info"))));
                 yield return swww;
                 if (string.IsNullOrEmpty(swww.error))
 				    syncLog[2] = swww.text;
@@ -1739,11 +1740,11 @@ public class Cont : MonoBehaviour {
 				selectName = 0;
                 string url = null;
 				if (oldsn == 3)
-					url = Uri.EscapeUriString(server + "reg.php?log=" + syncLog [0]);
+					url = server + "reg.php?log=" + Uri.EscapeDataString(syncLog [0]);
 				else if (oldsn == 4 || oldsn == 0)
-					url = Uri.EscapeUriString(String.Format(server + "getNum.php?log={0}&pass={1}", syncLog [0], syncLog [1]));
+					url = String.Format(server + "getNum.php?log={0}&pass={1}", Uri.EscapeDataString(syncLog [0]), Uri.EscapeDataString(syncLog [1]));
 				else if (oldsn == 5)
-					url = Uri.EscapeUriString(String.Format(server + "chpass.php?log={0}&pass={1}&npass={2}", syncLog [0], syncLog [1], syncLog [3]));
+					url = String.Format(server + "chpass.php?log={0}&pass={1}&npass={2}", Uri.EscapeDataString(syncLog [0]), Uri.EscapeDataString(syncLog [1]), Uri.EscapeDataString(syncLog [3]));
                     url += "&t=" + UnityEngine.Random.value;
                 www = new WWW(url);
                 Debug.Log("www " + oldsn);
@@ -1753,8 +1754,12 @@ public class Cont : MonoBehaviour {
                     {
                         bool error = false;
                         if (www.text == "logerror")
+                        {
                             error = true;
-                        if (oldsn == 3 || oldsn == 5)
+                            syncLog = new string [] {string.Empty, string.Empty, string.Empty, string.Empty};
+                            Error(GetText(275));
+                        }
+                        else if (oldsn == 3 || oldsn == 5)
                         {
                             if (www.text == "userexists")
                             {

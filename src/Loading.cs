@@ -9,7 +9,7 @@ public class Loading : MonoBehaviour {
 	public string[] saves;
 	private AsyncOperation async;
 	private string[] syncLog;
-	public string server = "http://sync-host.example/simulator/sync/";
+	public string server = "https://sync-host.example/simulator/sync/";
 
 	public virtual IEnumerator Start () {
 		StartCoroutine(TextLoading ());
@@ -17,7 +17,7 @@ public class Loading : MonoBehaviour {
 			syncLog = PlayerPrefs.GetString ("sync").Split (new char[]{';'});
 			if (syncLog.Length > 3) {
 				String url = null;
-				url = Uri.EscapeUriString(string.Format(server + "getNum.php?log={0}&pass={1}", syncLog[0], syncLog[1]));
+				url = string.Format(server + "getNum.php?log={0}&pass={1}", Uri.EscapeDataString(syncLog[0]), Uri.EscapeDataString(syncLog[1]));
 				url += "&t=" + UnityEngine.Random.value;
 				WWW www = new WWW(url);
 				yield return www;
@@ -26,12 +26,14 @@ public class Loading : MonoBehaviour {
 						Debug.Log("load");
 						syncLog[2] = www.text;
 						for (int i = 0; i < saves.Length; i++){
-							url = Uri.EscapeUriString(string.Format(server + "get" + (i+1) + ".php?log={0}&pass={1}", syncLog[0], syncLog[1]));
+							url = string.Format(server + "get" + (i+1) + ".php?log={0}&pass={1}", Uri.EscapeDataString(syncLog[0]), Uri.EscapeDataString(syncLog[1]));
 							url += "&t=" + UnityEngine.Random.value;
 							www = new WWW(url);
 							yield return www;
 							if (string.IsNullOrEmpty(www.error))
 								PlayerPrefs.SetString(saves[i],www.text);
+							else
+								syncLog[2] = string.Empty;
 						}
 					}
 					PlayerPrefs.SetString("sync", syncLog[0] + ";" + syncLog[1] + ";" + syncLog[2] + ";" + syncLog[3]);

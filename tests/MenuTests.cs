@@ -10,10 +10,7 @@ using static G;
 public class MenuTests {
 	[Fact]
 	public void TheSaveIsSyncedThroughTheServer () {
-		var l = new TcpListener (IPAddress.Loopback, 0);
-		l.Start ();
-		var port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop ();
+		var port = Port ();
 		new Thread (() => Assembly.Load ("SyncServer").EntryPoint.Invoke (null, new object[] { new[] { "" + port } })) { IsBackground = true }.Start ();
 		Thread.Sleep (500);
 		Environment.SetEnvironmentVariable ("SYNC_SERVER", $"http://127.0.0.1:{port}/sync/");
@@ -21,9 +18,9 @@ public class MenuTests {
 			NewGame ();
 			D.name = "Anna";
 			Menu ("About", "Synchronisation", "Close", "Settings", "Synchronisation", "Registration");
-			Host.Command ("type 1 anna");
+			Host.Command ("type 1 anna&co");
 			Press ("OK");
-			Assert.True (Shows ("Logged in as anna."), Host.Screen);
+			Assert.True (Shows ("Logged in as anna&co."), Host.Screen);
 			Restart ();
 			Assert.Equal ("Anna", D.name);
 			Menu ("About", "Synchronisation", "Close", "Settings", "Synchronisation", "Change password");
@@ -36,21 +33,23 @@ public class MenuTests {
 			Host.Seconds (1);
 			NewGame ();
 			Menu ("About", "Synchronisation", "Close", "Settings", "Synchronisation", "Registration");
-			Host.Command ("type 1 anna");
+			Host.Command ("type 1 anna&co");
 			Press ("OK");
 			Assert.True (Shows ("This login is taken."));
 			Press ("Close");
 			Press ("Log in");
 			Host.Command ("type 1 wrong");
-			Host.Command ("type 2 anna");
+			Host.Command ("type 2 anna&co");
 			Press ("OK");
 			Assert.False (Shows ("Logged in"));
+			Assert.True (Shows ("Wrong login or password."));
+			Assert.False (Cont.use.CheckSync ());
 			Press ("Close");
 			Press ("Log in");
 			Host.Command ("type 1 secret");
-			Host.Command ("type 2 anna");
+			Host.Command ("type 2 anna&co");
 			Press ("OK");
-			Assert.True (Shows ("Logged in as anna."));
+			Assert.True (Shows ("Logged in as anna&co."));
 			Restart ();
 			Assert.Equal ("Anna", D.name);
 			Assert.Equal (1, D.action);
@@ -60,6 +59,45 @@ public class MenuTests {
 		} finally {
 			Environment.SetEnvironmentVariable ("SYNC_SERVER", null);
 		}
+	}
+
+	[Fact]
+	public void ASaveThatFailedToDownloadIsFetchedAtTheNextStart () {
+		NewGame ();
+		Host.Command ("quit");
+		PlayerPrefs.SetString ("sync", "anna;pw;1;");
+		var saves = new[] { PlayerPrefs.GetString ("pl"), PlayerPrefs.GetString ("date"), PlayerPrefs.GetString ("assembly-info") };
+		int get2 = 0;
+		var url = $"http://127.0.0.1:{Port ()}/";
+		var server = new HttpListener ();
+		server.Prefixes.Add (url);
+		server.Start ();
+		new Thread (() => {
+			while (true) {
+				var c = server.GetContext ();
+				var name = c.Request.Url.AbsolutePath.Substring (1);
+				var text = name == "getNum.php" ? "2" : name.StartsWith ("get") ? saves[name[3] - '1'] : "";
+				if (name == "get2.php" && get2++ == 0 || text == "")
+					c.Response.StatusCode = 500;
+				c.Response.Close (System.Text.Encoding.UTF8.GetBytes (text), false);
+			}
+		}) { IsBackground = true }.Start ();
+		Environment.SetEnvironmentVariable ("SYNC_SERVER", url);
+		try {
+			Start (prefs);
+			Restart ();
+			Assert.Equal (2, get2);
+		} finally {
+			Environment.SetEnvironmentVariable ("SYNC_SERVER", null);
+		}
+	}
+
+	static int Port () {
+		var l = new TcpListener (IPAddress.Loopback, 0);
+		l.Start ();
+		var port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop ();
+		return port;
 	}
 
 	[Fact]
