@@ -726,17 +726,17 @@ public class Cont : MonoBehaviour {
         while (cPurchase * s > 0) {
             if (cPurchase * s > 1000)
             {
-                data.money -= (255) * s;
-                cPurchase -= (255) * s;
+                data.money -= 255 * s;
+                cPurchase -= 255 * s;
             }
             if (cPurchase * s > 50)
             {
-                data.money -= (25) * s;
-                cPurchase -= (25) * s;
+                data.money -= 25 * s;
+                cPurchase -= 25 * s;
             }
             else
             {
-                data.money -= (1) * s;
+                data.money -= 1 * s;
                 cPurchase -= 1 * s;
             }
             yield return new WaitForEndOfFrame();
@@ -1338,7 +1338,7 @@ public class Cont : MonoBehaviour {
 		deadReason = v;
 		actionEvents [8].@event.text = GetText (102) + Space () + TextTimer ((float)data.allTime);
 		if (start)
-			actionEvents [8].@event.text += "\n" + GetText (193) + Space () + TextTimer ((float)TimeCont.use.diffInSeconds);
+			actionEvents [8].@event.text += "\n" + GetText (193) + Space () + TextTimer (TimeCont.use.diffInSeconds);
 		if (v != -1)
 			actionEvents [8].@event.text += "\n" + GetText (265) + ":" + Space () + GetText (14 + v);
 		data.autoMode = false;

@@ -16,8 +16,7 @@ public class Loading : MonoBehaviour {
 		if (PlayerPrefs.HasKey ("sync")) {
 			syncLog = PlayerPrefs.GetString ("sync").Split (new char[]{';'});
 			if (syncLog.Length > 3) {
-				String url = null;
-				url = string.Format(server + "getNum.php?log={0}&pass={1}", Uri.EscapeDataString(syncLog[0]), Uri.EscapeDataString(syncLog[1]));
+				String url = string.Format(server + "getNum.php?log={0}&pass={1}", Uri.EscapeDataString(syncLog[0]), Uri.EscapeDataString(syncLog[1]));
 				url += "&t=" + UnityEngine.Random.value;
 				WWW www = new WWW(url);
 				yield return www;

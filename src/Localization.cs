@@ -44,7 +44,7 @@ public class Localization : MonoBehaviour {
 			else if (Application.systemLanguage == SystemLanguage.German) saveName = "German";
 			else saveName = "English";
 		this.currentFile = (TextAsset)Resources.Load(folder + "/" + saveName);
-		this.text = this.currentFile.text.Split("\n"[0]);
+		this.text = this.currentFile.text.Split('\n');
 	}
 
 }
