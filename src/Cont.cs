@@ -1272,12 +1272,12 @@ public class Cont : MonoBehaviour {
 
     public Vector2 GetWindowSize (int v) {
         var windowSizeNum = 4;
-        var windowXPos = Screen.height / 2 - guiX;
+        var windowYPos = Screen.height / 2 - guiX;
 		if (v > windowSizeNum) {
 			windowSizeNum = v;
-            windowXPos -= (float)(windowSizeNum - 4) / 4 * guiX;
+            windowYPos -= (float)(windowSizeNum - 4) / 4 * guiX;
         }
-        return new Vector2(windowXPos, windowSizeNum);
+        return new Vector2(windowYPos, windowSizeNum);
 	}
 
     public void Reset () {
@@ -1887,32 +1887,32 @@ public class Cont : MonoBehaviour {
         if (v == 1)
             return;
         else if(v == 2) {
-            float temp = 0;
-            float tempMin = 0;
+            float timeLeft = 0;
+            float minTimeLeft = 0;
             for (int i = 0; i < player.states.Length; i++) {
                 if (player.states[i].coof > 0) {
-                    temp = (float)(player.states[i].current / player.states[i].coof);
-                    if (temp < tempMin || tempMin == 0)
-                        tempMin = temp;
+                    timeLeft = (float)(player.states[i].current / player.states[i].coof);
+                    if (timeLeft < minTimeLeft || minTimeLeft == 0)
+                        minTimeLeft = timeLeft;
                 } else {
-                    temp = (float)((player.states [i].GetLimit() - player.states [i].current) / -player.states [i].coof);
-                    if(temp > 0)
-                        SetPush((int)temp, GetText(player.states[i].nameNum) + ": " + GetText(25));
+                    timeLeft = (float)((player.states [i].GetLimit() - player.states [i].current) / -player.states [i].coof);
+                    if(timeLeft > 0)
+                        SetPush((int)timeLeft, GetText(player.states[i].nameNum) + ": " + GetText(25));
                 }
             }
-            var t = new float[] { 900, 3600, 7200, 10800 };
-            foreach(var v2 in t) {
-                if (tempMin > v2)
-                    SetPush((int)(tempMin - v2), string.Format(GetText(218), TextTimer(v2)));
+            var warnTimes = new float[] { 900, 3600, 7200, 10800 };
+            foreach(var warnTime in warnTimes) {
+                if (minTimeLeft > warnTime)
+                    SetPush((int)(minTimeLeft - warnTime), string.Format(GetText(218), TextTimer(warnTime)));
             }
-            SetPush((int)tempMin, GetText(101));
+            SetPush((int)minTimeLeft, GetText(101));
 
-            if (data.eat.order && data.eat.timer > 0 && data.eat.timer < tempMin)
+            if (data.eat.order && data.eat.timer > 0 && data.eat.timer < minTimeLeft)
                 SetPush((int)data.eat.timer, string.Format(GetText(108), GetText(pc.co.actions[2].actions[data.cEat].nameNum).Split(' ')[0]));
 
             for (int i = 0; i < data.shop.Length; i++) {
                 for (int j = 0; j < data.shop[i].items.Length; j++) {
-                    if (data.shop[i].items[j].order && data.shop[i].items[j].timer > 0 && data.shop[i].items[j].timer < tempMin)
+                    if (data.shop[i].items[j].order && data.shop[i].items[j].timer > 0 && data.shop[i].items[j].timer < minTimeLeft)
                         SetPush((int)data.shop[i].items[j].timer, string.Format(GetText(108), GetText(pc.item[i].item[j].nameNum)));
                 }
             }
