@@ -45,34 +45,34 @@ public static class Game {
 
 	static Sprite Spr (string n) => new Sprite { name = n };
 
-	static T A<T> (int nameNum, string message, int messageNum = 0, GameObject controller = null) where T : Action, new() =>
+	static T Act<T> (int nameNum, string message, int messageNum = 0, GameObject controller = null) where T : Action, new() =>
 		new T { nameNum = nameNum, message = message, messageNum = messageNum, controller = controller };
 
-	static Action A (int nameNum, string message, int messageNum = 0, GameObject controller = null) => A<Action> (nameNum, message, messageNum, controller);
+	static Action Act (int nameNum, string message, int messageNum = 0, GameObject controller = null) => Act<Action> (nameNum, message, messageNum, controller);
 
-	static MainActions M (int nameNum, string message, int messageNum = 0, GameObject controller = null, params Action[] actions) {
-		var r = A<MainActions> (nameNum, message, messageNum, controller);
+	static MainActions MainAct (int nameNum, string message, int messageNum = 0, GameObject controller = null, params Action[] actions) {
+		var r = Act<MainActions> (nameNum, message, messageNum, controller);
 		r.actions = actions;
 		return r;
 	}
 
-	static SubmenuAction S (int nameNum, string message, int messageNum = 0, params Action[] submenu) {
-		var r = A<SubmenuAction> (nameNum, message, messageNum);
+	static SubmenuAction Submenu (int nameNum, string message, int messageNum = 0, params Action[] submenu) {
+		var r = Act<SubmenuAction> (nameNum, message, messageNum);
 		r.submenu = submenu;
 		r.nextSelect = submenu.Length > 0 ? 1 : 0;
 		return r;
 	}
 
-	static ChildEvent C (int nameNum, string message, int messageNum = 0, int money = 0, int mood = 0, int answer = 0) =>
+	static ChildEvent Answer (int nameNum, string message, int messageNum = 0, int money = 0, int mood = 0, int answer = 0) =>
 		new ChildEvent { nameNum = nameNum, message = message, messageNum = messageNum, money = money, minusMoodPercent = mood, answerNum = answer, answer = answer != 0 ? "" + answer : "" };
 
-	static T E<T> (int nameNum, int textNum, params ChildEvent[] answer) where T : MainEvent, new() =>
+	static T Dialog<T> (int nameNum, int textNum, params ChildEvent[] answer) where T : MainEvent, new() =>
 		new T { nameNum = nameNum, textNum = textNum, answer = answer };
 
-	static MainEvent E (int nameNum, int textNum, params ChildEvent[] answer) => E<MainEvent> (nameNum, textNum, answer);
+	static MainEvent Dialog (int nameNum, int textNum, params ChildEvent[] answer) => Dialog<MainEvent> (nameNum, textNum, answer);
 
-	static MainEventWithConditions W (int nameNum, int textNum, int minMoney, float minAllTime, int condition, bool door, params ChildEvent[] answer) {
-		var r = E<MainEventWithConditions> (nameNum, textNum, answer);
+	static MainEventWithConditions DailyEvent (int nameNum, int textNum, int minMoney, float minAllTime, int condition, bool door, params ChildEvent[] answer) {
+		var r = Dialog<MainEventWithConditions> (nameNum, textNum, answer);
 		r.minMoney = minMoney;
 		r.minAllTime = minAllTime;
 		r.additionCondition = condition;
@@ -80,9 +80,9 @@ public static class Game {
 		return r;
 	}
 
-	static ShopItem I (int nameNum, int price, string tex = null) => new ShopItem { nameNum = nameNum, price = price, tex = Tex (tex) };
+	static ShopItem Goods (int nameNum, int price, string tex = null) => new ShopItem { nameNum = nameNum, price = price, tex = Tex (tex) };
 
-	static ChildEvent Ok => C (3, "ResetText");
+	static ChildEvent Ok => Answer (3, "ResetText");
 
 	static void MainScene () {
 		var cont = Add<Cont> ("Cont");
@@ -133,9 +133,9 @@ public static class Game {
 		pc.co = pc.gameObject.AddComponent<ClickObject> ();
 		pc.co.enabled = false;
 		pc.co.actions = new[] {
-			M (146, "Activity", 1, pgo), M (147, "Activity", 2, pgo),
-			M (148, "", 0, null, Make (4, i => new Action { nameNum = 242 + i * 2, aboutNum = 243 + i * 2, message = "EatSelect", messageNum = i, controller = go })),
-			M (150, "OpenShop"), M (70, "UseSpice", 0, go) };
+			MainAct (146, "Activity", 1, pgo), MainAct (147, "Activity", 2, pgo),
+			MainAct (148, "", 0, null, Make (4, i => new Action { nameNum = 242 + i * 2, aboutNum = 243 + i * 2, message = "EatSelect", messageNum = i, controller = go })),
+			MainAct (150, "OpenShop"), MainAct (70, "UseSpice", 0, go) };
 		cont.eatPrices = new[] { 300, 500, 50, 150 };
 		cont.eatObj = Make (4, i => Add<SpriteRenderer> ("Food" + (i + 1), room).gameObject);
 		foreach (var f in cont.eatObj) {
@@ -144,11 +144,11 @@ public static class Game {
 		}
 		cont.eatBag = Obj ("Bag", room, false);
 		pc.item = new[] {
-			new ShopList { nameNum = 159, leadTime = 86400, item = new[] { I (163, 1000), I (164, 1500) } },
-			new ShopList { nameNum = 160, leadTime = 43200, item = new[] { I (165, 300, "space"), I (166, 400, "sea"), I (167, 500, "city") } },
-			new ShopList { nameNum = 161, leadTime = 172800, item = new[] { I (168, 5000), I (169, 20000) } },
-			new ShopList { nameNum = 162, leadTime = 86400, item = new[] { I (170, 0), I (171, 800), I (179, 1200) } },
-			new ShopList { nameNum = 158, leadTime = 259200, item = new[] { I (158, 10000) } } };
+			new ShopList { nameNum = 159, leadTime = 86400, item = new[] { Goods (163, 1000), Goods (164, 1500) } },
+			new ShopList { nameNum = 160, leadTime = 43200, item = new[] { Goods (165, 300, "space"), Goods (166, 400, "sea"), Goods (167, 500, "city") } },
+			new ShopList { nameNum = 161, leadTime = 172800, item = new[] { Goods (168, 5000), Goods (169, 20000) } },
+			new ShopList { nameNum = 162, leadTime = 86400, item = new[] { Goods (170, 0), Goods (171, 800), Goods (179, 1200) } },
+			new ShopList { nameNum = 158, leadTime = 259200, item = new[] { Goods (158, 10000) } } };
 
 		var b = cont.bed = Add<bed> ("Bed");
 		b.co = b.gameObject.AddComponent<ClickObject> ();
@@ -161,7 +161,7 @@ public static class Game {
 		pg.gameObject.AddComponent<ClickObject> ().enabled = false;
 		pg.targetGUI = pg.transform;
 		pg.Reset ();
-		b.co.actions = new[] { M (153, "Activity", 3, pgo), M (155, "PillowRotate", 0, go), M (156, "PillowRemove", 0, go), M (157, "ObjectAnswer", 0, pg.gameObject) };
+		b.co.actions = new[] { MainAct (153, "Activity", 3, pgo), MainAct (155, "PillowRotate", 0, go), MainAct (156, "PillowRemove", 0, go), MainAct (157, "ObjectAnswer", 0, pg.gameObject) };
 
 		cont.posters = Make (3, i => Add<MeshRenderer> ("Poster" + (i + 1), room).gameObject.AddComponent<Poster> ());
 		cont.figures = Make (3, i => Add<SpriteRenderer> ("Figure" + (i + 1), room).gameObject.AddComponent<Figure> ());
@@ -169,11 +169,11 @@ public static class Game {
 		cont.aquarium = Obj ("Aquarium", room);
 		var shelf = Add<ClickObject> ("Shelf", room);
 		shelf.enabled = false;
-		shelf.actions = new[] { M (158, "BuyAquarium", 0, go) };
+		shelf.actions = new[] { MainAct (158, "BuyAquarium", 0, go) };
 		cont.catObject = Add<cat> ("Cat", room);
 		var coffee = Add<ClickObject> ("CoffeeMachine", room);
 		coffee.enabled = false;
-		coffee.actions = new[] { M (180, "Coffee", 0, go) };
+		coffee.actions = new[] { MainAct (180, "Coffee", 0, go) };
 		cont.specialObjects = new[] { Obj ("Pumpkin", room), Obj ("NewYearTree", room), coffee.gameObject };
 
 		cont.skin = new GUISkin ();
@@ -183,22 +183,22 @@ public static class Game {
 		cont.helpText = new[] { "", "" };
 		cont.orientations = new[] { ScreenOrientation.AutoRotation, ScreenOrientation.Portrait, ScreenOrientation.LandscapeLeft };
 		cont.whatsNew = "Новое в этой версии:{0}синхронизация сохранений, кофемашина и новые события.";
-		cont.defaultOption = new[] { C (81, "ResetText") };
-		cont.tutorial = new[] { E (112, 113, C (114, "Tutorial")), E (115, 116, C (114, "Tutorial")), E (117, 118, C (119, "TutorialEnd")) };
+		cont.defaultOption = new[] { Answer (81, "ResetText") };
+		cont.tutorial = new[] { Dialog (112, 113, Answer (114, "Tutorial")), Dialog (115, 116, Answer (114, "Tutorial")), Dialog (117, 118, Answer (119, "TutorialEnd")) };
 
 		cont.menuButtons = new[] {
 			new MenuAction { nameNum = 31, nextSelect = 1, submenu = new[] {
-				S (40, "Sound"), S (41, "SelectName"), S (42, "GetLanguages", 0, new Action[0]), S (43, "AutoMode"),
-				S (266, "", 0, A (267, "Sync", 1), A (268, "Sync", 2), A (47, "Sync", 3), A (48, "Sync", 5)),
-				S (44, "", 0, A (45, "ActivePush"), A (0, "ChangeGraphics"), A (0, "ChangeOrientation", 1)) } },
+				Submenu (40, "Sound"), Submenu (41, "SelectName"), Submenu (42, "GetLanguages", 0, new Action[0]), Submenu (43, "AutoMode"),
+				Submenu (266, "", 0, Act (267, "Sync", 1), Act (268, "Sync", 2), Act (47, "Sync", 3), Act (48, "Sync", 5)),
+				Submenu (44, "", 0, Act (45, "ActivePush"), Act (0, "ChangeGraphics"), Act (0, "ChangeOrientation", 1)) } },
 			new MenuAction { nameNum = 32, message = "Stat" },
 			new MenuAction { nameNum = 33, nextSelect = 1, eventsNum = 7, submenu = new[] {
-				S (49, "BuyProduct", 0), S (50, "BuyProduct", 1), S (51, "BuyProduct", 2), S (52, "BuyProduct", 3),
-				A<SubmenuAction> (53, "GetProduct", 0, pu.gameObject), S (54, "BuyProduct", 5), S (55, "BuyProduct", 6), S (56, "BuyProduct", 7), S (57, "BuyProduct", 8) } },
+				Submenu (49, "BuyProduct", 0), Submenu (50, "BuyProduct", 1), Submenu (51, "BuyProduct", 2), Submenu (52, "BuyProduct", 3),
+				Act<SubmenuAction> (53, "GetProduct", 0, pu.gameObject), Submenu (54, "BuyProduct", 5), Submenu (55, "BuyProduct", 6), Submenu (56, "BuyProduct", 7), Submenu (57, "BuyProduct", 8) } },
 			new MenuAction { nameNum = 34, message = "About", eventsNum = 1 },
 			new MenuAction { nameNum = 35, nextSelect = 1, submenu = new[] {
-				S (59, "MoneyCheat"), S (60, "PlusDayCheat"), S (62, "ChangeDay"), S (63, "Kill"), S (263, "TimeMachine") } },
-			new MenuAction { nameNum = 36, nextSelect = 1, submenu = new[] { S (64, "OpenSite", 1), S (66, "OpenSite", 3), S (83, "OpenSite", 4) } },
+				Submenu (59, "MoneyCheat"), Submenu (60, "PlusDayCheat"), Submenu (62, "ChangeDay"), Submenu (63, "Kill"), Submenu (263, "TimeMachine") } },
+			new MenuAction { nameNum = 36, nextSelect = 1, submenu = new[] { Submenu (64, "OpenSite", 1), Submenu (66, "OpenSite", 3), Submenu (83, "OpenSite", 4) } },
 			new MenuAction { nameNum = 37, message = "OpenSite", messageNum = 2 },
 			new MenuAction { nameNum = 38, message = "Reset" },
 			new MenuAction { nameNum = 39, message = "Quit" } };
@@ -209,15 +209,15 @@ public static class Game {
 
 		var big = new[] { 4, 5, 9 };
 		var events = new[] {
-			E (0, 0, C (85, "EatYes"), C (86, "ResetText")),
-			new MainEvent { nameNum = 34, text = "Your Life Simulator{0}Version {1}", textNewLine = true, answer = new[] { C (81, "ResetText"), C (266, "SynchronizationMenu") } },
-			E (41, 87, Ok), E (180, 88, C (188, "Coffee"), C (81, "ResetText")),
-			E (181, 89, C (49, "BuyProduct", 0), C (50, "BuyProduct", 1), C (0, "UseNootrop")),
-			E (91, 92, C (0, "ShowAd", 9), C (56, "BuyProduct", 7), C (57, "BuyProduct", 8)),
-			new MainEvent (), E (33, 0, Ok),
-			new MainEvent { nameNum = 93, blockButton = true, answer = new[] { C (94, "Revil"), C (38, "Reset") } },
-			E (206, 95, C (58, "BuyProduct", 4), C (55, "BuyProduct", 6), C (0, "RevilWithNootrop")),
-			E (103, 105, C (91, "EventStart", 5), C (81, "ResetText")), E (54, 107, Ok), new MainEvent (), E (43, 0, Ok), E (266, 0) };
+			Dialog (0, 0, Answer (85, "EatYes"), Answer (86, "ResetText")),
+			new MainEvent { nameNum = 34, text = "Your Life Simulator{0}Version {1}", textNewLine = true, answer = new[] { Answer (81, "ResetText"), Answer (266, "SynchronizationMenu") } },
+			Dialog (41, 87, Ok), Dialog (180, 88, Answer (188, "Coffee"), Answer (81, "ResetText")),
+			Dialog (181, 89, Answer (49, "BuyProduct", 0), Answer (50, "BuyProduct", 1), Answer (0, "UseNootrop")),
+			Dialog (91, 92, Answer (0, "ShowAd", 9), Answer (56, "BuyProduct", 7), Answer (57, "BuyProduct", 8)),
+			new MainEvent (), Dialog (33, 0, Ok),
+			new MainEvent { nameNum = 93, blockButton = true, answer = new[] { Answer (94, "Revil"), Answer (38, "Reset") } },
+			Dialog (206, 95, Answer (58, "BuyProduct", 4), Answer (55, "BuyProduct", 6), Answer (0, "RevilWithNootrop")),
+			Dialog (103, 105, Answer (91, "EventStart", 5), Answer (81, "ResetText")), Dialog (54, 107, Ok), new MainEvent (), Dialog (43, 0, Ok), Dialog (266, 0) };
 		foreach (var i in big) {
 			events [i].bigButton = true;
 			events [i].windowSize = 6;
@@ -227,22 +227,22 @@ public static class Game {
 
 		ev.loans = new[] { new LoanOption { money = 500, win = 700, timer = 259200, coof = 80 }, new LoanOption { money = 2000, win = 3000, timer = 432000, coof = 60 } };
 		ev.events = new[] {
-			W (120, 121, 500, 86400, 0, true, C (85, "LoanYes", 0, 500, 0, 4), C (86, "LoanNo", 0, 0, 0, 5)),
-			W (120, 122, 2000, 172800, 0, true, C (85, "LoanYes", 1, 2000, 0, 4), C (86, "LoanNo", 1, 0, 0, 5)),
-			W (120, 123, 0, 86400, 0, false, C (124, "EndEvent", 2, 0, -20, 6), C (86, "EndEvent", 2, 0, 0, 7)),
-			W (125, 126, 0, 3600, 1, false, C (127, "OpenWindow"), C (86, "EndEvent", 3, 0, 10, 8)),
-			W (128, 130, 0, 3600, 0, false, C (3, "EndEvent", 4, 0, 10, 9)),
-			W (131, 132, 0, 3600, 0, false, C (3, "EndEvent", 5, -100, 0, 173)),
-			W (133, 134, 0, 7200, 3, true, C (135, "Spice", 0, 0, 0, 10), C (86, "EndEvent", 6, 0, 0, 11)),
-			W (136, 137, 0, 7200, 0, false, C (3, "EndEvent", 7, 0, 15, 9)),
-			W (138, 139, 0, 3600, 2, true, C (135, "RollGift", 0, 0, 0, 12)),
-			W (140, 141, 100, 7200, 0, false, C (85, "EndEvent", 9, 100, 0, 13), C (86, "EndEvent", 9, 0, 0, 17)),
-			W (142, 143, 0, 14400, 0, false, C (3, "EndEvent", 10, 0, -15, 18)),
-			W (144, 145, 0, 14400, 0, false, C (3, "EndEvent", 11, -200, 0, 173)),
-			W (189, 190, 300, 43200, 0, false, C (3, "EndEvent", 12, 300, 0, 19)),
-			W (191, 194, 0, 86400, 0, true, C (135, "CoffeeShop", 0, 0, 0, 20), C (86, "EndEvent", 13, 0, 0, 17)),
-			W (195, 196, 0, 172800, 0, false, C (3, "EndEvent", 14, -500, -20, 18)),
-			W (197, 198, 0, 3600, 0, true, C (82, "Candy", 0, 0, 0, 21)) };
+			DailyEvent (120, 121, 500, 86400, 0, true, Answer (85, "LoanYes", 0, 500, 0, 4), Answer (86, "LoanNo", 0, 0, 0, 5)),
+			DailyEvent (120, 122, 2000, 172800, 0, true, Answer (85, "LoanYes", 1, 2000, 0, 4), Answer (86, "LoanNo", 1, 0, 0, 5)),
+			DailyEvent (120, 123, 0, 86400, 0, false, Answer (124, "EndEvent", 2, 0, -20, 6), Answer (86, "EndEvent", 2, 0, 0, 7)),
+			DailyEvent (125, 126, 0, 3600, 1, false, Answer (127, "OpenWindow"), Answer (86, "EndEvent", 3, 0, 10, 8)),
+			DailyEvent (128, 130, 0, 3600, 0, false, Answer (3, "EndEvent", 4, 0, 10, 9)),
+			DailyEvent (131, 132, 0, 3600, 0, false, Answer (3, "EndEvent", 5, -100, 0, 173)),
+			DailyEvent (133, 134, 0, 7200, 3, true, Answer (135, "Spice", 0, 0, 0, 10), Answer (86, "EndEvent", 6, 0, 0, 11)),
+			DailyEvent (136, 137, 0, 7200, 0, false, Answer (3, "EndEvent", 7, 0, 15, 9)),
+			DailyEvent (138, 139, 0, 3600, 2, true, Answer (135, "RollGift", 0, 0, 0, 12)),
+			DailyEvent (140, 141, 100, 7200, 0, false, Answer (85, "EndEvent", 9, 100, 0, 13), Answer (86, "EndEvent", 9, 0, 0, 17)),
+			DailyEvent (142, 143, 0, 14400, 0, false, Answer (3, "EndEvent", 10, 0, -15, 18)),
+			DailyEvent (144, 145, 0, 14400, 0, false, Answer (3, "EndEvent", 11, -200, 0, 173)),
+			DailyEvent (189, 190, 300, 43200, 0, false, Answer (3, "EndEvent", 12, 300, 0, 19)),
+			DailyEvent (191, 194, 0, 86400, 0, true, Answer (135, "CoffeeShop", 0, 0, 0, 20), Answer (86, "EndEvent", 13, 0, 0, 17)),
+			DailyEvent (195, 196, 0, 172800, 0, false, Answer (3, "EndEvent", 14, -500, -20, 18)),
+			DailyEvent (197, 198, 0, 3600, 0, true, Answer (82, "Candy", 0, 0, 0, 21)) };
 		ev.events [1].previousEventCheck = new[] { new Vector3 (0, 1, 1) };
 		ev.events [2].previousEventCheck = new[] { new Vector3 (0, 0, 0) };
 		ev.events [0].loan = ev.events [1].loan = true;
