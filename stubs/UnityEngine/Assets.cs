@@ -11,11 +11,11 @@ public class ScriptableObject : Object { }
 public class TextAsset : Object { public string text { get; internal set; } }
 
 public class Material : Object {
-	readonly Dictionary<string, Texture> t = new();
+	readonly Dictionary<string, Texture> textures = new();
 	public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 	public Vector2 mainTextureOffset;
-	public void SetTexture(string n, Texture v) => t[n] = v;
-	public Texture GetTexture(string n) => t.GetValueOrDefault(n);
+	public void SetTexture(string n, Texture v) => textures[n] = v;
+	public Texture GetTexture(string n) => textures.GetValueOrDefault(n);
 }
 
 [Serializable] public class GUIStyleState { public Color textColor = Color.black; }
@@ -38,7 +38,7 @@ public class MeshRenderer : Renderer { }
 public class SpriteRenderer : Renderer { public Sprite sprite; }
 public class Light : Behaviour { }
 public class Camera : Behaviour {
-	public static Camera main => (Camera)Engine.all.FirstOrDefault(c => c is Camera && c.gameObject.activeInHierarchy);
+	public static Camera main => (Camera)Engine.components.FirstOrDefault(c => c is Camera && c.gameObject.activeInHierarchy);
 	public Vector3 WorldToScreenPoint(Vector3 v) {
 		var p = transform.position;
 		return new((v.x - p.x) * 100 + Screen.width / 2, (v.y - p.y) * 100 + Screen.height / 2, v.z - p.z);

@@ -12,14 +12,14 @@ namespace UnityEngine;
 public class Object {
 	internal bool dead;
 	public virtual string name { get; set; } = "";
-	static bool N(Object o) => o is null || o.dead;
-	public static bool operator ==(Object a, Object b) => N(a) ? N(b) : ReferenceEquals(a, b);
+	static bool IsGone(Object o) => o is null || o.dead;
+	public static bool operator ==(Object a, Object b) => IsGone(a) ? IsGone(b) : ReferenceEquals(a, b);
 	public static bool operator !=(Object a, Object b) => !(a == b);
-	public static implicit operator bool(Object o) => !N(o);
+	public static implicit operator bool(Object o) => !IsGone(o);
 	public override string ToString() => name;
 	public static void Destroy(Object o) => Engine.doomed.Add(o);
 	public static void DontDestroyOnLoad(Object o) => Engine.Root(o as GameObject ?? ((Component)o).gameObject).keep = true;
-	public static Object FindObjectOfType(Type t) => Engine.all.FirstOrDefault(c => t.IsInstanceOfType(c) && c.gameObject.activeInHierarchy);
+	public static Object FindObjectOfType(Type t) => Engine.components.FirstOrDefault(c => t.IsInstanceOfType(c) && c.gameObject.activeInHierarchy);
 	public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 }
 
@@ -28,7 +28,7 @@ public sealed class GameObject : Object {
 	internal bool active = true, keep;
 	public Transform transform { get; }
 	public GameObject(string name) { this.name = name; Engine.objs.Add(this); Attach(transform = new Transform()); }
-	void Attach(Component c) { c.gameObject = this; comps.Add(c); Engine.all.Add(c); }
+	void Attach(Component c) { c.gameObject = this; comps.Add(c); Engine.components.Add(c); }
 	public bool activeSelf => active;
 	public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 	public void SetActive(bool v) { var w = v && !active; active = v; if (w) Engine.Wake(); }
@@ -73,9 +73,9 @@ public class Behaviour : Component {
 
 public class MonoBehaviour : Behaviour {
 	public Coroutine StartCoroutine(IEnumerator e) {
-		var c = new Coroutine { o = this };
-		c.s.Push(e);
-		Engine.co.Add(c);
+		var c = new Coroutine { owner = this };
+		c.stack.Push(e);
+		Engine.coroutines.Add(c);
 		Engine.Step(c);
 		return c;
 	}
