@@ -1,31 +1,31 @@
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
-using static G;
+using static Play;
 
 public class LifeTests {
 	[Fact]
 	public void StatesFallWorkEarnsSleepRestoresEnergyAndRestRaisesMood () {
 		NewGame ();
 		for (int i = 0; i < 3; i++)
-			P.states [i].current = 100000;
+			Character.states [i].current = 100000;
 		Host.Command ("wait 100");
-		Assert.InRange (P.states [1].current, 99890, 99900);
+		Assert.InRange (Character.states [1].current, 99890, 99900);
 		Click ("PC");
 		Press ("Work");
-		Assert.True (Shows ("Work") && P.cAction == 2);
-		var m = D.money;
+		Assert.True (Shows ("Work") && Character.cAction == 2);
+		var m = Data.money;
 		Host.Command ("wait 100");
-		Assert.InRange (D.money, m + 4, m + 6);
+		Assert.InRange (Data.money, m + 4, m + 6);
 		Click ("Bed");
 		Press ("Sleep");
 		Host.Command ("wait 100");
-		Assert.InRange (P.states [1].current, 100100, 100200);
-		Assert.Equal (3, P.cAction);
+		Assert.InRange (Character.states [1].current, 100100, 100200);
+		Assert.Equal (3, Character.cAction);
 		Click ("PC");
 		Press ("Rest");
 		Host.Command ("wait 100");
-		Assert.InRange (P.states [2].current, 100000, 100400);
+		Assert.InRange (Character.states [2].current, 100000, 100400);
 	}
 
 	[Fact]
@@ -36,12 +36,12 @@ public class LifeTests {
 		Press ("(blank)");
 		Press ("Nootropic");
 		Press ("Eat (you have 1)");
-		Assert.Equal (0, D.nootrop);
+		Assert.Equal (0, Data.nootrop);
 		Assert.True (Shows ("Time left: 1 day."));
-		var m = D.money;
+		var m = Data.money;
 		Host.Command ("wait 100");
-		Assert.InRange (D.money, m + 9, m + 11);
-		D.speedTime = 0;
+		Assert.InRange (Data.money, m + 9, m + 11);
+		Data.speedTime = 0;
 		Press ("Close");
 		Press ("X1");
 		Press ("Watch an ad");
@@ -49,7 +49,7 @@ public class LifeTests {
 		Host.Command ("pause");
 		Host.Command ("resume");
 		Host.Seconds (1);
-		Assert.InRange (D.speedTime, 3500, 3600);
+		Assert.InRange (Data.speedTime, 3500, 3600);
 	}
 
 	[Fact]
@@ -64,36 +64,36 @@ public class LifeTests {
 		Host.Command ("resume");
 		Host.Seconds (1);
 		Assert.True (Shows ("+10 ₽"));
-		Assert.Equal (510, D.money);
+		Assert.Equal (510, Data.money);
 	}
 
 	[Fact]
 	public void AStateAtZeroKillsAndTheDeadReviveByCountByNootropicsOrNotAtAll () {
 		NewGame (true);
-		D.lastEventDay = TimeCont.use.time [1];
+		Data.lastEventDay = TimeCont.use.time [1];
 		Restart (90000 * 3);
-		Assert.True (P.dead);
+		Assert.True (Character.dead);
 		Assert.True (Shows ("You were away for 3 days, 3 hours") && Shows ("Cause: Satiety"), Host.Screen);
 		Press ("Revive");
 		Host.Seconds (4);
-		Assert.False (P.dead);
+		Assert.False (Character.dead);
 		Assert.True (Shows ("One revival used."));
-		Assert.Equal (new float[] { 259200, 259200, 259200 }, D.states);
-		Assert.Equal (250, D.money);
+		Assert.Equal (new float[] { 259200, 259200, 259200 }, Data.states);
+		Assert.Equal (250, Data.money);
 		Press ("Close");
 		Menu ("Cheats", "Kill");
 		Host.Seconds (2);
-		Assert.True (P.dead);
+		Assert.True (Character.dead);
 		Press ("Revive");
 		Press ("One revival");
 		Assert.True (Shows ("Payment failed"));
-		D.nootrop = 3;
+		Data.nootrop = 3;
 		Press ("Close");
 		Press ("Revive");
 		Press ("Eat Nootropic (3 - you have 3)");
 		Host.Seconds (4);
-		Assert.False (P.dead);
-		Assert.Equal (0, D.nootrop);
+		Assert.False (Character.dead);
+		Assert.Equal (0, Data.nootrop);
 	}
 
 	[Fact]
@@ -101,7 +101,7 @@ public class LifeTests {
 		NewGame ();
 		Menu ("Donate", "Close", "Cat");
 		Assert.True (Shows ("Payment failed"));
-		Assert.False (D.cat);
+		Assert.False (Data.cat);
 		Press ("Close");
 		Store.answerPaid = true;
 		try {
@@ -110,17 +110,17 @@ public class LifeTests {
 			Store.answerPaid = false;
 		}
 		Host.Seconds (2);
-		Assert.True (D.cat && Cont.use.catObject.gameObject.activeSelf);
+		Assert.True (Data.cat && Cont.use.catObject.gameObject.activeSelf);
 		Assert.Equal ('1', PlayerPrefs.GetString ("assembly-info") [20]);
 		Press ("Close");
 		Menu ("New game");
 		Host.Seconds (2);
-		Assert.True (D.cat && Shows ("What is your name?"));
+		Assert.True (Data.cat && Shows ("What is your name?"));
 		Press ("Next");
 		Press ("Next");
 		Press ("Start");
 		Click ("Cat");
 		Host.Command ("type 1 Murka");
-		Assert.Equal ("Murka", D.catName);
+		Assert.Equal ("Murka", Data.catName);
 	}
 }

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
-using static G;
+using static Play;
 
 public class MenuTests {
 	[Fact]
@@ -16,13 +16,13 @@ public class MenuTests {
 		Environment.SetEnvironmentVariable ("SYNC_SERVER", $"http://127.0.0.1:{port}/sync/");
 		try {
 			NewGame ();
-			D.name = "Anna";
+			Data.name = "Anna";
 			Menu ("About", "Synchronisation", "Close", "Settings", "Synchronisation", "Registration");
 			Host.Command ("type 1 anna&co");
 			Press ("OK");
 			Assert.True (Shows ("Logged in as anna&co."), Host.Screen);
 			Restart ();
-			Assert.Equal ("Anna", D.name);
+			Assert.Equal ("Anna", Data.name);
 			Menu ("About", "Synchronisation", "Close", "Settings", "Synchronisation", "Change password");
 			Host.Command ("type 1 secret");
 			Press ("OK");
@@ -51,11 +51,11 @@ public class MenuTests {
 			Press ("OK");
 			Assert.True (Shows ("Logged in as anna&co."));
 			Restart ();
-			Assert.Equal ("Anna", D.name);
-			Assert.Equal (1, D.action);
+			Assert.Equal ("Anna", Data.name);
+			Assert.Equal (1, Data.action);
 			Menu ("About", "Synchronisation", "Close", "Settings", "Synchronisation", "Log out");
 			Restart ();
-			Assert.Equal (1, D.action);
+			Assert.Equal (1, Data.action);
 		} finally {
 			Environment.SetEnvironmentVariable ("SYNC_SERVER", null);
 		}
@@ -103,7 +103,7 @@ public class MenuTests {
 	[Fact]
 	public void StatisticsAboutSitesNewGameAndQuit () {
 		NewGame ();
-		D.name = "Anna";
+		Data.name = "Anna";
 		Menu ("Statistics");
 		Assert.True (Shows ("Name: Anna") && Shows ("Time lived: "), Host.Screen);
 		Press ("Close");
@@ -118,7 +118,7 @@ public class MenuTests {
 		Press ("New game");
 		Host.Seconds (1);
 		Assert.True (Shows ("What is your name?"));
-		Assert.Equal ("", D.name);
+		Assert.Equal ("", Data.name);
 		Press ("Next");
 		Press ("Next");
 		Press ("Start");
@@ -133,7 +133,7 @@ public class MenuTests {
 		Assert.False (Shows ("Cheats"));
 		NewGame (true);
 		Menu ("Cheats", "+500 ₽");
-		Assert.Equal (1000, D.money);
+		Assert.Equal (1000, Data.money);
 		Press ("Next day");
 		Host.Seconds (2);
 		Assert.True (Shows ("Gift of the day: 1"), Host.Screen);

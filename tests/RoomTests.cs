@@ -1,6 +1,6 @@
 using UnityEngine;
 using Xunit;
-using static G;
+using static Play;
 
 public class RoomTests {
 	[Fact]
@@ -17,20 +17,20 @@ public class RoomTests {
 		Assert.Equal ("winter", Cont.use.times [0].winMaterial.GetTexture ("_MainTex").name);
 		Menu ("Cheats", "Day / night");
 		Assert.Equal (1, Cont.use.cTime);
-		Assert.True (D.lamp);
+		Assert.True (Data.lamp);
 	}
 
 	[Fact]
 	public void TheLampAndTheWindowSwitchWhenClicked () {
 		NewGame ();
-		var lamp = D.lamp;
+		var lamp = Data.lamp;
 		Click ("Lamp");
-		Assert.NotEqual (lamp, D.lamp);
-		Assert.Equal (D.lamp, Cont.use.lTurn.l.enabled);
+		Assert.NotEqual (lamp, Data.lamp);
+		Assert.Equal (Data.lamp, Cont.use.lTurn.l.enabled);
 		Click ("Window");
-		Assert.True (D.windowOpen);
+		Assert.True (Data.windowOpen);
 		Click ("Window");
-		Assert.False (D.windowOpen);
+		Assert.False (Data.windowOpen);
 	}
 
 	[Fact]
@@ -48,11 +48,11 @@ public class RoomTests {
 		Press ("Reminders");
 		Press ("<");
 		Press ("Auto mode");
-		Assert.True (D.autoMode);
+		Assert.True (Data.autoMode);
 		Host.Command ("quit");
 		Assert.Contains ("Reminder in", output.ToString ());
 		Start (prefs);
-		Assert.Equal (2, P.cAction2);
+		Assert.Equal (2, Character.cAction2);
 		Assert.Equal (2, QualitySettings.GetQualityLevel ());
 	}
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Xunit;
-using static G;
+using static Play;
 
 public class ShopTests {
 	static void Order (string food) {
@@ -13,45 +13,45 @@ public class ShopTests {
 	[Fact]
 	public void FoodIsOrderedWithMoneyDeliveredAtTheDoorAndEatenAtThePC () {
 		NewGame ();
-		D.money = 100;
+		Data.money = 100;
 		Order ("Pizza");
 		Assert.True (Shows ("You don't have enough money."));
-		Assert.False (D.eat.order);
+		Assert.False (Data.eat.order);
 		Press ("Close");
-		D.money = 1000;
+		Data.money = 1000;
 		Order ("Pizza");
 		Host.Seconds (3);
-		Assert.True (D.eat.order);
-		Assert.Equal (700, D.money);
+		Assert.True (Data.eat.order);
+		Assert.Equal (700, Data.money);
 		Press ("Close");
 		Host.Command ("wait 600");
 		Click ("Door");
 		Host.Seconds (1);
-		Assert.True (D.eat.stat && Cont.use.eatBag.activeSelf);
-		P.states [0].current = 100000;
+		Assert.True (Data.eat.stat && Cont.use.eatBag.activeSelf);
+		Character.states [0].current = 100000;
 		Click ("PC");
 		Press ("Work");
 		Order ("Pizza");
 		Host.Seconds (2);
-		Assert.InRange (P.states [0].current, 100000 + 259200 * 0.4 - 20, 100000 + 259200 * 0.4);
-		Assert.False (D.eat.stat || Cont.use.eatBag.activeSelf);
+		Assert.InRange (Character.states [0].current, 100000 + 259200 * 0.4 - 20, 100000 + 259200 * 0.4);
+		Assert.False (Data.eat.stat || Cont.use.eatBag.activeSelf);
 	}
 
 	[Fact]
 	public void TheSpiceSpoilsTheMood () {
 		NewGame ();
-		D.spice = true;
+		Data.spice = true;
 		Click ("PC");
 		Press ("Spice");
 		Host.Seconds (5);
 		Assert.True (Shows ("That was no spice..."));
-		Assert.InRange (P.states [2].current, 259200 / 2 - 10, 259200 / 2);
-		Assert.False (D.spice);
-		Assert.Equal (6, D.events [6]);
+		Assert.InRange (Character.states [2].current, 259200 / 2 - 10, 259200 / 2);
+		Assert.False (Data.spice);
+		Assert.Equal (6, Data.events [6]);
 	}
 
 	static void Arrive (int category, int item) {
-		D.shop [category].items [item].order = true;
+		Data.shop [category].items [item].order = true;
 		Host.Seconds (1);
 		Click ("Door");
 	}
@@ -62,13 +62,13 @@ public class ShopTests {
 		Arrive (0, 1);
 		Assert.True (Shows ("Red pillow has arrived.") && Shows ("Mood: +10%"), Host.Screen);
 		Assert.True (Cont.use.pillowArm.activeSelf);
-		Assert.Equal (2, D.pillow);
+		Assert.Equal (2, Data.pillow);
 		Press ("Close");
 		Arrive (2, 1);
-		Assert.Equal (2, D.shop [2].cUse);
+		Assert.Equal (2, Data.shop [2].cUse);
 		Press ("Close");
 		Arrive (4, 0);
-		Assert.True (Cont.use.aquarium.activeSelf && D.shop [4].items [0].stat);
+		Assert.True (Cont.use.aquarium.activeSelf && Data.shop [4].items [0].stat);
 		Press ("Close");
 		Arrive (1, 0);
 		Assert.Equal (0, Cont.use.cPoster);
@@ -81,7 +81,7 @@ public class ShopTests {
 	[Fact]
 	public void TheOrderInfoShowsTheTimeLeftAndANootropicSkipsADay () {
 		NewGame ();
-		D.money = 20000;
+		Data.money = 20000;
 		Click ("PC");
 		Press ("Shop");
 		Press ("Aquarium");
@@ -93,7 +93,7 @@ public class ShopTests {
 		Press ("order");
 		Assert.True (Shows ("Your order arrives in 2 days, 23 hours, 59 minutes."), Host.Screen);
 		Press ("Eat Nootropic (1/day - you have 1)");
-		Assert.Equal (0, D.nootrop);
+		Assert.Equal (0, Data.nootrop);
 		Assert.True (Shows ("Your order arrives in 1 day, 23 hours, 59 minutes."), Host.Screen);
 		Press ("Close");
 		Press ("order");

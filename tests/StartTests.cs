@@ -1,6 +1,6 @@
 using UnityEngine;
 using Xunit;
-using static G;
+using static Play;
 
 public class StartTests {
 	[Fact]
@@ -15,7 +15,7 @@ public class StartTests {
 		Press ("Start");
 		Assert.True (Shows ("Menu"));
 		Restart ();
-		Assert.Equal ("Anna", D.name);
+		Assert.Equal ("Anna", Data.name);
 		Assert.False (Shows ("What is your name?"));
 	}
 }
@@ -24,17 +24,17 @@ public class SaveTests {
 	[Fact]
 	public void QuittingSavesAndTimeAwayLowersStatesAndOrderTimers () {
 		NewGame ();
-		D.money = 1000;
+		Data.money = 1000;
 		Click ("PC");
 		Press ("Shop");
 		Press ("Posters");
 		Press ("Space poster");
-		Assert.InRange (D.shop [1].items [0].timer, 43190, 43200);
+		Assert.InRange (Data.shop [1].items [0].timer, 43190, 43200);
 		Host.Seconds (2);
-		Assert.Equal (700, D.money);
+		Assert.Equal (700, Data.money);
 		Restart (3600);
-		Assert.True (D.shop [1].items [0].order);
-		Assert.InRange (D.shop [1].items [0].timer, 43200 - 3700, 43200 - 3590);
-		Assert.InRange (P.states [0].current, 259200 - 3700, 259200 - 3590);
+		Assert.True (Data.shop [1].items [0].order);
+		Assert.InRange (Data.shop [1].items [0].timer, 43200 - 3700, 43200 - 3590);
+		Assert.InRange (Character.states [0].current, 259200 - 3700, 259200 - 3590);
 	}
 }

@@ -6,12 +6,12 @@ using Xunit;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 // Drives the game as the start joins it: scenes from Game.Scenes, frames and touches through the text host.
-static class G {
+static class Play {
 	static bool scenes;
 	public static string prefs;
 	public static StringWriter output;
-	public static GameData D => Cont.use.data;
-	public static Player P => Cont.use.player;
+	public static GameData Data => Cont.use.data;
+	public static Player Character => Cont.use.player;
 
 	// A new player (fresh PlayerPrefs) who has gone through the tutorial.
 	public static void NewGame (bool editor = false) {
